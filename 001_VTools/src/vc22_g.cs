@@ -1,0 +1,82 @@
+using System;
+using System.Windows.Forms;
+using System.Reflection;
+using System.Drawing;
+using V.Core;
+using V.Forms;
+using V.Lang;
+using vc22_w = V.Core.vc22_w;
+
+namespace V.Tools
+{
+	/// <summary>
+	/// Menu command for the full payment, passing 1 to the project's payment call; otherwise it
+	/// matches vc22_ai.
+	/// </summary>
+	public class vc22_g : vc22_f
+	{
+		public vc22_g()
+		{
+			// Registers for the shared change event; b8 removes the handler again so the static
+			// event keeps no reference.
+			vc22_w.b(new EventHandler(this.UpdateEnabled));
+		}
+
+		public override void b8()
+		{
+			try { vc22_w.a(new EventHandler(this.UpdateEnabled)); } catch(Exception err) { Console.Error.WriteLine(err); }
+
+			base.b8();
+		}
+
+		public override string d() { return "FilePayFullOLP"; }
+		public override bool a() { return true; }
+		public override bool e() { return true; }
+
+		public override string b() { return vc22_b.a().f("olp_payfull", "Pay - 40 EUR"); }
+
+		public override MenuItem i()
+		{
+			vc22_o item = new vc22_o();
+			item.Text = this.b();
+			item.a(this.f());
+			// Same enabling test as UpdateEnabled: vc22_ab.e() false, a project present and its
+			// a1() true.
+			item.Enabled = !vc22_ab.e() && vc22_w.i() != null && vc22_w.i().a1();
+			item.Disposed += new EventHandler(this.p);
+			item.Click += new EventHandler(this.d);
+			base.b.Add(item);
+
+			return item;
+		}
+
+		public override string[] c() { return new string[]{ vc22_b.a().f("project", "Project"), vc22_b.a().f("olp_project", "One License Project") }; }
+
+		public override Bitmap f() { return (Bitmap)(Image.FromStream(Assembly.GetExecutingAssembly().GetManifestResourceStream("V.Tools.Images.Dollar.png"))); }
+
+		protected override void a(object sender, EventArgs e)
+		{
+            if (V.Forms.vc22_w.a().t())
+                return;
+
+			try
+			{
+                // The argument 1 picks the full payment; the invoice prints 40 when the project's
+                // @do() returns 1, and 4 otherwise.
+                if (!V.Forms.vc22_w.a().u() && vc22_w.i() != null)
+				  try { vc22_w.i().i(1); } catch(Exception err) { MessageBox.Show(err.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning); }
+			}
+			catch(Exception err) { Console.Error.WriteLine(err); }
+		}
+
+		private void UpdateEnabled(object sender, EventArgs e)
+		{
+			try
+			{
+                foreach(vc22_o item in base.b)
+                    item.Enabled = !vc22_ab.e() && vc22_w.i() != null && vc22_w.i().a1();
+            }
+            catch (Exception err) { Console.Error.WriteLine(err); }
+		}
+	}
+} // end of namespace V.Tools
