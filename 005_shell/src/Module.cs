@@ -38,4 +38,7 @@ internal class Module
 
 	[DllImport("kernel32.dll")]
 	public static extern int FreeLibrary(IntPtr hLibrary);
+
+	[DllImport("kernel32.dll", CharSet = CharSet.Ansi)]
+	public static extern IntPtr GetProcAddress(IntPtr hLibrary, string procName);
 }
