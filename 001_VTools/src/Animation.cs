@@ -353,16 +353,16 @@ namespace V.Tools
         System.Xml.XmlNode scene = scenes.AppendChild(doc.CreateElement("Scene"));
         switch (dynaObject.vehicleType)
         {
-          case DrawCar.VehicleType.BUS:
+          case DrawCar.VehicleType.bus:
             scene.Attributes.Append(doc.CreateAttribute("path")).Value = "bus.xml";
             break;
-          case DrawCar.VehicleType.MOTORCYCLE:
+          case DrawCar.VehicleType.motorcycle:
             scene.Attributes.Append(doc.CreateAttribute("path")).Value = "motorcycle.xml";
             break;
-          case DrawCar.VehicleType.TRAILER:
+          case DrawCar.VehicleType.trailer:
             scene.Attributes.Append(doc.CreateAttribute("path")).Value = "trailer.xml";
             break;
-          case DrawCar.VehicleType.TRUCK:
+          case DrawCar.VehicleType.truck:
             scene.Attributes.Append(doc.CreateAttribute("path")).Value = "truck.xml";
             break;
           default:
@@ -386,7 +386,7 @@ namespace V.Tools
             System.Xml.XmlNode animation = scene.AppendChild(doc.CreateElement("AnimationList")).AppendChild(doc.CreateElement("Animation"));
             System.Xml.XmlNode keys = animation.AppendChild(doc.CreateElement("KeyList"));
             float tireRotation = 0.0f;
-            scene.Attributes.Append(doc.CreateAttribute("path")).Value = dynaObject.vehicleType == DrawCar.VehicleType.MOTORCYCLE ? "wheelm.xml" : "wheel.xml";
+            scene.Attributes.Append(doc.CreateAttribute("path")).Value = dynaObject.vehicleType == DrawCar.VehicleType.motorcycle ? "wheelm.xml" : "wheel.xml";
             animation.Attributes.Append(doc.CreateAttribute("name")).Value = "default";
             for (int j = 0; j < document.numKeys; j++)
             {
@@ -795,10 +795,10 @@ namespace V.Tools
           texture = symbol.fileName;
           shader = "Shaders\\default_df.sha";
           z = symbol.height;
-          // A traffic light is tipped upright: rotated -90 degrees about X around its own origin,
+          // A sign is tipped upright: rotated -90 degrees about X around its own origin,
           // then raised by its height. A sign scene stretched to that height is attached, and the
           // flat mesh is built at height 0.
-          if (symbol.symbolType == DrawSymbol.SymbolType.TRAFFIC_LIGHT)
+          if (symbol.symbolType == DrawSymbol.SymbolType.Sign)
           {
             vector2 p = symbol.ToWorld(vector2.empty) / 100, v;
             Microsoft.DirectX.Matrix mt =

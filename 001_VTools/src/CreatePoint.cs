@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using V.Core;
+using UndoRedo = V.Core.UndoRedo;
 using V.Forms;
 using V.Lang;
 

@@ -2,10 +2,9 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Reflection;
-using Microsoft.DirectX;
-using Microsoft.DirectX.Direct3D;
 using System.Windows.Forms;
 using V.Core;
+using UndoRedo = V.Core.UndoRedo;
 
 namespace V.Tools
 {

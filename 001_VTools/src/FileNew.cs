@@ -4,7 +4,6 @@ using System.Windows.Forms;
  using System.Reflection;
 using System.ComponentModel;
 using V.Core;
-using V.Core.XMLprotocol;
  using V.Core.UndoRedo;
 using V.Lang;
 using V.Forms.Teacher;

@@ -5,10 +5,9 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Xml.Serialization;
-using Microsoft.DirectX;
-using Microsoft.DirectX.Direct3D;
 using System.Windows.Forms;
 using V.Core;
+using UndoRedo = V.Core.UndoRedo;
 
 namespace V.Tools
 {

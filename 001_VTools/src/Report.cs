@@ -313,7 +313,7 @@ namespace V.Tools
             XmlAttributeCollection attributes = collisionNode.Attributes;
             // Manual is a flag inside collisionState; any state with that bit set is reported as
             // manual.
-            attributes.Append(doc.CreateAttribute("type")).Value = ((dc.collisionState & DrawCollision.CollisionState.Manual) != 0 ? Language.languageGlobal.GetExpresion("manual", "manual") : Language.languageGlobal.GetExpresion("auto", "auto"));
+            attributes.Append(doc.CreateAttribute("type")).Value = ((dc.collisionState & CollisionState.Manual) != 0 ? Language.languageGlobal.GetExpresion("manual", "manual") : Language.languageGlobal.GetExpresion("auto", "auto"));
             attributes.Append(doc.CreateAttribute("order")).Value = (order++).ToString();
             attributes.Append(doc.CreateAttribute("x")).Value = dc.x.ToString("f3");
             attributes.Append(doc.CreateAttribute("y")).Value = dc.y.ToString("f3");

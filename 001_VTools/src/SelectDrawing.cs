@@ -5,6 +5,7 @@ using System.Drawing.Drawing2D;
 using System.Reflection;
 using System.ComponentModel;
 using V.Core;
+using UndoRedo = V.Core.UndoRedo;
 using V.Forms;
 
 namespace V.Tools {

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Reflection;
 
 using V.Core;
+using UndoRedo = V.Core.UndoRedo;
 
 using V.Lang;
 
