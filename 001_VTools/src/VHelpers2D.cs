@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using V.Core;
 
 /// <summary>
 /// Triangles in the plane for the 3-D scene export: an area is covered by triangles, clipped to

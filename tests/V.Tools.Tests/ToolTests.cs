@@ -1,0 +1,286 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using V.Core;
+using Xunit;
+
+namespace V.Tools.Tests
+{
+	/// <summary>
+	/// A DocumentControl whose mouse events the test raises; capture is held between down and up
+	/// as the real mouse does.
+	/// </summary>
+	public class TestControl : DocumentControl
+	{
+		public void Down(int x, int y, MouseButtons button = MouseButtons.Left)
+		{
+			Capture = true;
+			OnMouseDown(new MouseEventArgs(button, 1, x, y, 0));
+		}
+
+		public void Move(int x, int y)
+		{
+			OnMouseMove(new MouseEventArgs(Capture ? MouseButtons.Left : MouseButtons.None, 0, x, y, 0));
+		}
+
+		public void Up(int x, int y, MouseButtons button = MouseButtons.Left)
+		{
+			OnMouseUp(new MouseEventArgs(button, 1, x, y, 0));
+			Capture = false;
+		}
+
+		public void Click(int x, int y, MouseButtons button = MouseButtons.Left)
+		{
+			Move(x, y);
+			Down(x, y, button);
+			Up(x, y, button);
+		}
+
+		public void Drag(int x0, int y0, int x1, int y1)
+		{
+			Move(x0, y0);
+			Down(x0, y0);
+			Move((x0 + x1) / 2, (y0 + y1) / 2);
+			Move(x1, y1);
+			Up(x1, y1);
+		}
+
+		/// <summary>Screen point to document point.</summary>
+		public PointF ToDocument(int x, int y)
+		{
+			PointF[] p = new PointF[] { new PointF(x, y) };
+			renderer.transformInvert.TransformPoints(p);
+			return p[0];
+		}
+	}
+
+	public class ToolTests : IDisposable
+	{
+		protected Form m_form = new Form();
+		protected TestControl m_dc = new TestControl();
+
+		public ToolTests()
+		{
+			m_form.ClientSize = new Size(640, 480);
+			m_dc.Dock = DockStyle.Fill;
+			m_form.Controls.Add(m_dc);
+			m_dc.renderer = new V.Renderer.GDIPlus();
+			m_dc.document = new Document();
+			m_form.Show();
+			Application.DoEvents();
+		}
+
+		public void Dispose()
+		{
+			m_form.Dispose();
+			V.Core.UndoRedo.Hold.holdGlobal.Dispose();
+		}
+
+		protected T Use<T>(T tool) where T : Tool
+		{
+			m_dc.tool = tool;
+			return tool;
+		}
+
+		/// <summary>Clicks the tool's toolbar button, as the main window's toolbar does.</summary>
+		protected void Press(Tool tool)
+		{
+			Control button = tool.control;
+			m_form.Controls.Add(button);
+			button.BringToFront();
+			((V.Forms.Button)button).PerformClick();
+		}
+
+		/// <summary>
+		/// Runs action while a timer answers the first modal window that opens with answer.
+		/// </summary>
+		protected static void Answering(Action<Form> answer, Action action)
+		{
+			Form[] before = Application.OpenForms.Cast<Form>().ToArray();
+			Timer timer = new Timer { Interval = 50 };
+			timer.Tick += (s, e) =>
+			{
+				Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !before.Contains(f) && f.Visible);
+				if (dialog == null) return;
+				timer.Stop();
+				answer(dialog);
+			};
+			timer.Start();
+			try
+			{
+				action();
+			}
+			finally
+			{
+				timer.Dispose();
+			}
+		}
+
+		protected static void Yes(Form dialog)
+		{
+			dialog.DialogResult = DialogResult.Yes;
+		}
+
+		protected T[] Objects<T>()
+		{
+			return m_dc.document.drawObjects.OfType<T>().ToArray();
+		}
+
+		[Fact]
+		public void CreatePolygonAddsAClosedPolygonWithTheClickedPoints()
+		{
+			Use(new CreatePolygon(m_dc));
+			Point[] clicks = { new Point(100, 100), new Point(300, 100), new Point(300, 250), new Point(100, 250) };
+			foreach (Point p in clicks) m_dc.Click(p.X, p.Y);
+			m_dc.Click(101, 101);
+
+			DrawPoly poly = Assert.Single(Objects<DrawPoly>());
+			vector2[] path = poly.GetPath(0);
+			Assert.Equal(4, path.Length);
+			for (int i = 0; i < 4; i++)
+			{
+				PointF expected = m_dc.ToDocument(clicks[i].X, clicks[i].Y);
+				Assert.Equal(expected.X, path[i].x, 3);
+				Assert.Equal(expected.Y, path[i].y, 3);
+			}
+		}
+
+		[Fact]
+		public void RoadAddsARoad()
+		{
+			Use(new Road(m_dc));
+			m_dc.Drag(100, 200, 400, 200);
+			Assert.Single(Objects<DrawRoad>());
+		}
+
+		[Fact]
+		public void CreatePointAddsAPointWhereClicked()
+		{
+			Use(new CreatePoint(m_dc));
+			m_dc.Click(200, 150);
+
+			DrawPoint point = Assert.Single(Objects<DrawPoint>());
+			PointF expected = m_dc.ToDocument(200, 150);
+			Assert.Equal(expected, point.GetHandlePosition(0));
+		}
+
+		[Fact]
+		public void SelectThenDeleteRemovesTheObjectAndUndoRedoFollow()
+		{
+			Use(new CreatePoint(m_dc));
+			m_dc.Click(200, 150);
+			Use(new SelectDrawing(m_dc));
+			m_dc.Click(500, 400);
+			Assert.Empty(m_dc.document.selection);
+			m_dc.Click(200, 150);
+			Assert.Single(m_dc.document.selection);
+
+			Answering(Yes, () => Press(new Delete(m_dc)));
+			Assert.Empty(Objects<DrawPoint>());
+
+			Press(new Undo(m_dc));
+			Assert.Single(Objects<DrawPoint>());
+			Press(new Redo(m_dc));
+			Assert.Empty(Objects<DrawPoint>());
+		}
+
+		[Fact]
+		public void ZoomAndPanChangeTheViewTransform()
+		{
+			Use(new Zoom(m_dc));
+			float scale = m_dc.renderer.transform.Elements[0];
+			m_dc.Drag(300, 200, 300, 300);
+			Assert.True(m_dc.renderer.transform.Elements[0] > scale);
+
+			Use(new Pan(m_dc));
+			PointF before = m_dc.ToDocument(300, 200);
+			m_dc.Drag(300, 200, 350, 260);
+			// the document point that was under the pointer follows it
+			PointF after = m_dc.ToDocument(350, 260);
+			Assert.Equal(before.X, after.X, 2);
+			Assert.Equal(before.Y, after.Y, 2);
+		}
+
+		[Fact]
+		public void MeasureReportsTheDistanceDragged()
+		{
+			Measure measure = Use(new Measure(m_dc));
+			ToolTip toolTip = (ToolTip)typeof(Measure).GetField("m_toolTip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(measure);
+			m_dc.Move(100, 100);
+			m_dc.Down(100, 100);
+			m_dc.Move(130, 140);
+			PointF a = m_dc.ToDocument(100, 100), b = m_dc.ToDocument(130, 140);
+			double dx = Math.Abs(a.X - b.X) / 100, dy = Math.Abs(a.Y - b.Y) / 100;
+			Assert.Equal(string.Format("D: {0} m; DX: {1} m; DY: {2} m", Math.Sqrt(dx * dx + dy * dy).ToString("f2"), dx.ToString("f2"), dy.ToString("f2")), toolTip.GetToolTip(m_dc));
+			m_dc.Up(130, 140);
+			Assert.Equal(string.Empty, toolTip.GetToolTip(m_dc));
+		}
+
+		[Fact]
+		public void FileSaveThenFileOpenRoundTripsTheDocument()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "vtools-roundtrip.xml");
+			File.WriteAllText(path, string.Empty);
+			try
+			{
+				Use(new CreatePolygon(m_dc));
+				foreach (Point p in new[] { new Point(100, 100), new Point(300, 100), new Point(300, 250) }) m_dc.Click(p.X, p.Y);
+				m_dc.Click(300, 250, MouseButtons.Right);
+				vector2[] path0 = Objects<DrawPoly>()[0].GetPath(0);
+				m_dc.document.path = path;
+				Press(new FileSave(m_dc));
+				Assert.True(m_dc.document.saved);
+
+				FileOpen.Open(m_dc, path);
+				Assert.Equal(path, m_dc.document.path);
+				vector2[] path1 = Assert.Single(Objects<DrawPoly>()).GetPath(0);
+				Assert.Equal(path0.Select(v => v.x), path1.Select(v => v.x));
+				Assert.Equal(path0.Select(v => v.y), path1.Select(v => v.y));
+			}
+			finally
+			{
+				File.Delete(path);
+			}
+		}
+
+		[Fact]
+		public void ImportXLMeterReadsTwoUserDiagrams()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "vtools-import.xdt");
+			File.WriteAllText(path, "[MeasurementDescription]\ntitle = Brake test\n[Data]\n0.00 1,0 0.5\nskipped\n0.02 2.0 0.5\nskipped\n0.04 3.0 0.5\n");
+			try
+			{
+				int count = m_dc.document.documentDiagrams.userDiagrams.Count;
+				Answering(dialog => OpenFile(dialog, path), () => ImportXLMeter.Import(m_dc.document));
+				var diagrams = m_dc.document.documentDiagrams.userDiagrams.Cast<DocumentDiagrams.UserDiagram>().Skip(count).ToArray();
+				Assert.Equal(new[] { "Brake test - longitudinal acceleration", "Brake test - vertical acceleration" }, diagrams.Select(d => d.name));
+				Assert.Equal(new[] { 0.0, 0.02, 0.04 }, diagrams[0].points.Cast<DocumentDiagrams.UserDiagram.UDPoint>().Select(p => p.x));
+			}
+			finally
+			{
+				File.Delete(path);
+			}
+		}
+
+		/// <summary>Answers an open file dialog with path.</summary>
+		protected static void OpenFile(Form dialog, string path)
+		{
+			Control[] all = All(dialog).ToArray();
+			// the file name box; the other plain combo box lists the filters
+			all.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && !c.Text.Contains("(*.")).Text = path;
+			all.OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
+		}
+
+		protected static System.Collections.Generic.IEnumerable<Control> All(Control control)
+		{
+			foreach (Control child in control.Controls)
+			{
+				yield return child;
+				foreach (Control grandChild in All(child)) yield return grandChild;
+			}
+		}
+	}
+}
