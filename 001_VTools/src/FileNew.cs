@@ -7,7 +7,7 @@ using V.Core;
 using V.Core.XMLprotocol;
  using V.Core.UndoRedo;
 using V.Lang;
-using V.Forms.Teacher;
+using static V.Forms.Teacher;
 
 namespace V.Tools
 {

@@ -5,7 +5,7 @@ using System.IO;
 using System.Globalization;
 using V.Core;
 using V.Forms;
-using V.Forms.Teacher;
+using static V.Forms.Teacher;
 using V.Lang;
  
 namespace V.Tools

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using V.Core;
 using V.Forms;
 using V.Lang;
-using V.Forms.Teacher;
+using static V.Forms.Teacher;
 
 namespace V.Tools {
 	////////////////////////////////////////////////////////////////////////////////

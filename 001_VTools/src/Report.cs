@@ -11,7 +11,7 @@ using System.Reflection;
 using V.Core;
 using V.Core.Utils;
 using V.Forms;
-using V.Forms.Teacher;
+using static V.Forms.Teacher;
 using V.Lang;
 
 namespace V.Tools

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Diagnostics;
 using System.Drawing;
 using System.Xml.Serialization;
-using V.Forms.DiagramControl;
+using static V.Forms.DiagramControl;
 using V.Lang;
 using V.Core.Utils;
 using V.Core.UndoRedo;
