@@ -10,12 +10,12 @@ namespace V.Forms
 	{
 		/// <summary>
 		/// Adds item under path in menu: each entry of path names a submenu, found by its text or
-		/// created; a null or empty path adds item at the top level.
+		/// created; a null or empty path adds item at the top level. Without a menu nothing is added.
 		/// </summary>
 		public static void Add(Menu menu, string[] path, System.Windows.Forms.MenuItem item)
 		{
 			if (menu == null)
-				throw new ArgumentNullException("menu");
+				return;
 			Menu parent = menu;
 			if (path != null)
 			{

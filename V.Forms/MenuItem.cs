@@ -34,9 +34,8 @@ namespace V.Forms
 			set
 			{
 				m_image = value;
-				// Only an entry with an image is drawn by itself; top-level entries of a main menu
-				// stay plain.
-				OwnerDraw = m_image != null && !(Parent is System.Windows.Forms.MainMenu);
+				// Only an entry with an image is drawn by itself.
+				OwnerDraw = m_image != null;
 			}
 		}
 
