@@ -2,14 +2,15 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using V.Lang;
 
 namespace V.Forms
 {
 	/// <summary>
-	/// Shows the rows of a table in a list, grouped by the values of some columns; a row can be
-	/// dragged out as its DataRowView.
+	/// Shows the rows of a table in a list, grouped under headers by the values of some columns;
+	/// a row can be dragged out as its DataRowView.
 	/// </summary>
 	public class GListViewControl : UserControl
 	{
@@ -20,6 +21,7 @@ namespace V.Forms
 		private string[] m_translateCollumns = new string[0];
 		private string m_stateFile = string.Empty;
 		private bool m_bDragDrop = false;
+		private ArrayList m_collapsed = new ArrayList();
 
 		public GListViewControl()
 		{
@@ -29,7 +31,7 @@ namespace V.Forms
 			m_listView.FullRowSelect = true;
 			m_listView.HideSelection = false;
 			m_listView.MultiSelect = false;
-			m_listView.ShowGroups = true;
+			m_listView.MouseClick += new MouseEventHandler(_listView_MouseClick);
 			m_listView.ItemDrag += new ItemDragEventHandler(_listView_ItemDrag);
 			Controls.Add(m_listView);
 			Language.languageGlobal.PostChangeLanguage += new EventHandler(_language_PostChange);
@@ -57,12 +59,17 @@ namespace V.Forms
 		}
 
 		/// <summary>
-		/// File keeping the state of the list between sessions; empty for none.
+		/// File keeping the folded groups between sessions; empty for none.
 		/// </summary>
 		public string StateFile
 		{
 			get { return m_stateFile; }
-			set { m_stateFile = value; }
+			set
+			{
+				m_stateFile = value;
+				LoadState();
+				Fill();
+			}
 		}
 
 		/// <summary>
@@ -116,7 +123,6 @@ namespace V.Forms
 			try
 			{
 				m_listView.Items.Clear();
-				m_listView.Groups.Clear();
 				m_listView.Columns.Clear();
 				if (m_table == null)
 					return;
@@ -125,7 +131,8 @@ namespace V.Forms
 					if (m_table.Columns.Contains(collumn))
 						m_listView.Columns.Add(collumn, Language.languageGlobal.GetExpresion(collumn, collumn), 100);
 				}
-				// Rows come sorted by the grouping columns, then by the shown ones.
+				// Rows come sorted by the grouping columns, then by the shown ones, so the rows
+				// of a group follow its header.
 				ArrayList sort = new ArrayList();
 				foreach (string collumn in m_groupBy)
 				{
@@ -139,13 +146,32 @@ namespace V.Forms
 				}
 				DataView view = new DataView(m_table);
 				view.Sort = string.Join(", ", (string[])sort.ToArray(typeof(string)));
-				Hashtable groups = new Hashtable();
+				string group = null;
 				foreach (DataRowView row in view)
 				{
-					ListViewItem item = null;
-					foreach (ColumnHeader header in m_listView.Columns)
+					if (m_groupBy.Length > 0)
 					{
-						string text = CellText(row, header.Name);
+						string[] keys = new string[m_groupBy.Length];
+						for (int i = 0; i < m_groupBy.Length; i++)
+							keys[i] = m_table.Columns.Contains(m_groupBy[i]) ? CellText(row, m_groupBy[i]) : string.Empty;
+						string key = string.Join(" / ", keys);
+						if (key != group)
+						{
+							group = key;
+							// The header of a group: clicking it folds or unfolds the group.
+							ListViewItem header = new ListViewItem((m_collapsed.Contains(key) ? "+ " : "- ") + key);
+							header.Font = new Font(m_listView.Font, FontStyle.Bold);
+							header.BackColor = SystemColors.Control;
+							header.Tag = key;
+							m_listView.Items.Add(header);
+						}
+						if (m_collapsed.Contains(group))
+							continue;
+					}
+					ListViewItem item = null;
+					foreach (ColumnHeader collumn in m_listView.Columns)
+					{
+						string text = CellText(row, collumn.Name);
 						if (item == null)
 							item = new ListViewItem(text);
 						else
@@ -154,30 +180,56 @@ namespace V.Forms
 					if (item == null)
 						item = new ListViewItem(string.Empty);
 					item.Tag = row;
-					string[] keys = new string[m_groupBy.Length];
-					for (int i = 0; i < m_groupBy.Length; i++)
-						keys[i] = m_table.Columns.Contains(m_groupBy[i]) ? CellText(row, m_groupBy[i]) : string.Empty;
-					if (keys.Length > 0)
-					{
-						string key = string.Join(" / ", keys);
-						ListViewGroup group = (ListViewGroup)groups[key];
-						if (group == null)
-						{
-							group = new ListViewGroup(key, key);
-							groups[key] = group;
-							m_listView.Groups.Add(group);
-						}
-						item.Group = group;
-					}
 					m_listView.Items.Add(item);
 				}
-				foreach (ColumnHeader header in m_listView.Columns)
-					header.Width = -2;
+				foreach (ColumnHeader collumn in m_listView.Columns)
+					collumn.Width = -2;
 			}
 			finally
 			{
 				m_listView.EndUpdate();
 			}
+		}
+
+		private void LoadState()
+		{
+			m_collapsed.Clear();
+			try
+			{
+				if (m_stateFile != null && m_stateFile.Length > 0 && File.Exists(m_stateFile))
+					m_collapsed.AddRange(File.ReadAllLines(m_stateFile));
+			}
+			catch (Exception e)
+			{
+				Console.Error.WriteLine(e);
+			}
+		}
+
+		private void SaveState()
+		{
+			try
+			{
+				if (m_stateFile != null && m_stateFile.Length > 0)
+					File.WriteAllLines(m_stateFile, (string[])m_collapsed.ToArray(typeof(string)));
+			}
+			catch (Exception e)
+			{
+				Console.Error.WriteLine(e);
+			}
+		}
+
+		private void _listView_MouseClick(object sender, MouseEventArgs e)
+		{
+			ListViewItem item = m_listView.GetItemAt(e.X, e.Y);
+			if (item == null || !(item.Tag is string))
+				return;
+			string key = (string)item.Tag;
+			if (m_collapsed.Contains(key))
+				m_collapsed.Remove(key);
+			else
+				m_collapsed.Add(key);
+			SaveState();
+			Fill();
 		}
 
 		private void _listView_ItemDrag(object sender, ItemDragEventArgs e)

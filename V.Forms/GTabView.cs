@@ -31,11 +31,7 @@ namespace V.Forms
 					return;
 				m_selected = value;
 				for (int i = 0; i < m_panes.Count; i++)
-				{
 					((Control)m_panes[i]).Visible = i == m_selected;
-					if (m_buttons[i] is Button)
-						((Button)m_buttons[i]).Checked = i == m_selected;
-				}
 				PerformLayout();
 			}
 		}

@@ -278,8 +278,8 @@ namespace V.Forms
 				return;
 			int h = ClientSize.Height;
 			int w = ClientSize.Width;
-			int textWidth = w / 4;
-			int valueWidth = w / 4;
+			int textWidth = w * 3 / 10;
+			int valueWidth = w * 3 / 10;
 			m_labelText.SetBounds(0, 0, textWidth, h);
 			m_slider.SetBounds(textWidth, 0, Math.Max(0, w - textWidth - valueWidth), h);
 			m_labelValue.SetBounds(w - valueWidth, 0, valueWidth, h);

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using V.Lang;
 
 namespace V.Forms
 {
@@ -132,7 +133,7 @@ namespace V.Forms
 		{
 			if (m_buttonDelete && m_deleteButton == null)
 			{
-				m_deleteButton = AddButton("delete", null, string.Empty);
+				m_deleteButton = AddButton(Language.languageGlobal.GetExpresion("delete", "delete"), null, string.Empty);
 				m_deleteButton.Click += new EventHandler(_deleteButton_Click);
 			}
 			base.OnLoad(e);

@@ -100,13 +100,13 @@ namespace V.Forms.Tests
 
 				ListView list = control.listView;
 				Assert.Equal(3, list.Columns.Count);
-				Assert.Equal(4, list.Items.Count);
-				Assert.Equal(new[] { "car / A", "car / B", "truck / A" }, new[] { list.Groups[0].Header, list.Groups[1].Header, list.Groups[2].Header });
-				Assert.Equal(2, list.Groups[0].Items.Count);
-				// each item carries its row, which is what a drag hands over
-				DataRowView row = (DataRowView)list.Items[0].Tag;
-				Assert.Equal("a1", row["model"]);
-				Assert.Equal("a1", list.Items[0].SubItems[2].Text);
+				string[] shown = new string[list.Items.Count];
+				for (int i = 0; i < shown.Length; i++)
+					shown[i] = list.Items[i].Text + (list.Items[i].SubItems.Count > 2 ? " " + list.Items[i].SubItems[2].Text : "");
+				Assert.Equal(new[] { "- car / A", "car a1", "car a2", "- car / B", "car b1", "- truck / A", "truck a9" }, shown);
+				// each row item carries its row, which is what a drag hands over
+				Assert.Equal("a1", ((DataRowView)list.Items[1].Tag)["model"]);
+				Assert.IsType<string>(list.Items[0].Tag);
 			}
 		}
 
