@@ -556,7 +556,7 @@ public class CollisionManager : IDisposable
 			foreach(CollisionPair collPairer in m_dynaObjectPairs.Values)
 				foreach(DrawCollision drawCollision in collPairer.collisions)
 					drawCollision.Draw(renderer, drawingStyle);
-		if ((drawingStyle & DrawingStyle.SelectedObject) != 0)
+		if ((drawingStyle & DrawingStyle.Selection) != 0)
 		{
 			if (selectedCollision != null) selectedCollision.Draw(renderer, drawingStyle);
 		}

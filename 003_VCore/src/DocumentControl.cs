@@ -6,7 +6,7 @@ using System.Data;
 using System.Windows.Forms;
 
 using V.Forms;
-using DB;
+using static V.Core.DB;
 
 namespace V.Core
 {

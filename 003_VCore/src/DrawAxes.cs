@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 
 using V.Core;
-using V.Core.Dialogs;
 using V.Core.UndoRedo;
 
 #endregion
@@ -196,7 +195,7 @@ namespace V.Core
 			
 			// Unselected crosses draw in the foreground and background passes, selected ones only
 			// in the selection pass, so a selected cross is not drawn twice.
-			if (((drawingStyle & (DrawingStyle.Foreground | DrawingStyle.Background)) != 0 && selected == false) || ((drawingStyle & DrawingStyle.Selection)!= 0 && selected == true))
+			if (((drawingStyle & (DrawingStyle.ActiveObject | DrawingStyle.InactiveObject)) != 0 && selected == false) || ((drawingStyle & DrawingStyle.Selection)!= 0 && selected == true))
 			{
 				Pen pen = (selected == true) ? Theme.themeGlobal.selectionPen : Theme.themeGlobal.foregroundPen;
 				Brush brush = (selected == true) ? Theme.themeGlobal.selectionBrush : Theme.themeGlobal.fontBrush;

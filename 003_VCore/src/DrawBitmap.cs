@@ -583,7 +583,7 @@ namespace V.Core
       if (!Cull(renderer))
       {
         // draw object
-        if ((drawingStyle & (DrawingStyle.DropShadow | DrawingStyle.Normal)) != 0)
+        if ((drawingStyle & (DrawingStyle.ActiveObject | DrawingStyle.InactiveObject)) != 0)
         {
           if (m_img == null)
           {

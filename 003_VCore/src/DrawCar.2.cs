@@ -8,9 +8,7 @@ namespace V.Core {
     using V.Forms;
     using V.Core.Utils;
     using V.Core.Utils.ComponentModel;
-    using V.Core.Optimization;
     using V.Core.UndoRedo;
-    using DB = V.Databases.VehiclesDS;
 
     [TypeConverter(typeof(DefaultTypeConverter))]
     /// <summary>
@@ -2255,11 +2253,11 @@ namespace V.Core {
                 srcKey: srcKey,
                 dstKey: carKey,
                 dt: dt,
-                bTraction: true,
-                Fb: null,
-                Ft: null,
-                pos: tirePos,
-                F: new vector2[][] { carKey.Fbr, carKey.Ftr });
+                bLocal: true,
+                center: null,
+                force: null,
+                centers: tirePos,
+                forces: new vector2[][] { carKey.Fbr, carKey.Ftr });
             //
             carKey.trace = vector2.transform(carKey.trace, carKey.phi, carKey.cog, new vector2(100.0, -100.0));
             // s is the accumulated path length of the centre of gravity, step by step. A sharp
@@ -2368,7 +2366,7 @@ namespace V.Core {
                 new vector2(cogToFrontAxle, -0.2) };
             //
             Pen pen = ((drawingStyle & DrawingStyle.Selection) != 0) ? Theme.themeGlobal.selectionPen
-                : ((drawingStyle & (DrawingStyle.DrawingStyle1 | DrawingStyle.DrawingStyle0 | DrawingStyle.ReferenceBackground)) != 0) ? colorPen
+                : ((drawingStyle & (DrawingStyle.ActiveObject | DrawingStyle.HitObject)) != 0) ? colorPen
                 : colorPenInactive;
             base.DrawBody(renderer, drawingStyle, dynaKey);
             // The triangle uses the same phi, cog and scale vector as the body, so it moves with
@@ -2385,7 +2383,7 @@ namespace V.Core {
             // tires show the ramped steering.
             CarSequence sequence = this.sequence(dynaKey.key, dynaKey.offset) as CarSequence;
             Pen pen = ((drawingStyle & DrawingStyle.Selection) != 0) ? Theme.themeGlobal.selectionPen
-                : ((drawingStyle & (DrawingStyle.DrawingStyle1 | DrawingStyle.DrawingStyle0 | DrawingStyle.ReferenceBackground)) != 0) ? Theme.themeGlobal.tirePen
+                : ((drawingStyle & (DrawingStyle.ActiveObject | DrawingStyle.HitObject)) != 0) ? Theme.themeGlobal.tirePen
                 : Theme.themeGlobal.tirePenInactive;
             vector2 vphi = new vector2(100.0, -100.0);
             for (int i = 0; i < 2 * numAxles; ++i)
@@ -2423,7 +2421,7 @@ namespace V.Core {
             if ((drawingStyle & DrawingStyle.ActiveObject) != 0) {
                 DrawTrace(renderer, drawingStyle);
             }
-            base.Draw(renderer, drawingStyle & (DrawingStyle.Selection | DrawingStyle.Tracking));
+            base.Draw(renderer, drawingStyle & (DrawingStyle.Selection | DrawingStyle.ActiveObject));
         }
         /// <summary>
         /// 

@@ -1119,9 +1119,9 @@ namespace V.Core
 			if ( 0 != ( drawingStyle & ( DrawingStyle.Selection | DrawingStyle.HitObject ) ) )
 			{
 				if ( first != null )
-					first.Draw( renderer, DrawingStyle.DynamicEmpty, key, offsetToPrevKey );
+					first.Draw( renderer, DrawingStyle.ActiveObject, key, offsetToPrevKey );
 				if ( second != null )
-					second.Draw( renderer, DrawingStyle.DynamicEmpty, key, offsetToPrevKey );
+					second.Draw( renderer, DrawingStyle.ActiveObject, key, offsetToPrevKey );
 			}
 
 			// draw objects at contact key
@@ -1129,9 +1129,9 @@ namespace V.Core
 			{
 				int keyContact = System.Math.Min( System.Math.Max( document.GetKeyFromTime( document.GetTimeFromKey( key, offsetToPrevKey ) + document.contactOffset ), 0 ), document.numKeys - 1 );
 				if ( first != null )
-					first.Draw( renderer, DrawingStyle.DynamicEmpty, keyContact, offsetToPrevKey );
+					first.Draw( renderer, DrawingStyle.ActiveObject, keyContact, offsetToPrevKey );
 				if ( second != null )
-					second.Draw( renderer, DrawingStyle.DynamicEmpty, keyContact, offsetToPrevKey );
+					second.Draw( renderer, DrawingStyle.ActiveObject, keyContact, offsetToPrevKey );
 			}
 
 			// test if out of renderer canvas

@@ -288,7 +288,7 @@ namespace V.Core
 			
 			// Unselected lines draw in the active and passive passes, selected lines only in the
 			// selection pass.
-			if ((((drawingStyle & (DrawingStyle.Active | DrawingStyle.Passive)) != 0) && !selected) || (((drawingStyle & DrawingStyle.Selection) != 0) && selected))
+			if ((((drawingStyle & (DrawingStyle.ActiveObject | DrawingStyle.InactiveObject)) != 0) && !selected) || (((drawingStyle & DrawingStyle.Selection) != 0) && selected))
 			{
 				using (CustomLineCap arrow = new AdjustableArrowCap(5 * 3, 5 * 6, true))
 				using (Pen pen = new Pen(selected ? Theme.themeGlobal.selectionColor : Theme.themeGlobal.foregroundColor, 0.0f))

@@ -292,7 +292,7 @@ namespace V.Core
         /// Returns SizeF.Empty for null or empty text, or when no renderer is reachable through the
         /// document.
         /// </summary>
-        public SizeF GetTextSize(string text, StringFormat format)
+        public SizeF GetTextSize(string text, StringFormat format = null)
         {
             if (text != null && text.Length > 0 &&
                 document != null && document.documentControl != null && document.documentControl.renderer != null)

@@ -159,13 +159,13 @@ namespace V.Core
 
 			// The background fill clears the area under the marker on screen and paper, in every
 			// selection state.
-			if((drawingStyle & (DrawingStyle.Screen|DrawingStyle.Printer))!=0) {
+			if((drawingStyle & (DrawingStyle.ActiveObject|DrawingStyle.InactiveObject))!=0) {
 				renderer.FillEllipse(Theme.themeGlobal.backgroundBrush,(float)(m_pos.x-c_pointSize*100*0.5f),(float)(m_pos.y-c_pointSize*100*0.5f),(float)(c_pointSize*100),(float)(c_pointSize*100));
 			}
 
 			// Unselected points draw in the normal pass, selected ones only in the selection pass,
 			// so each is outlined once.
-			if(((drawingStyle & (DrawingStyle.Screen|DrawingStyle.Printer))!=0 && !selected) ||
+			if(((drawingStyle & (DrawingStyle.ActiveObject|DrawingStyle.InactiveObject))!=0 && !selected) ||
 			   ((drawingStyle & DrawingStyle.Selection)!=0 && selected))
 			{
 				Pen p    =  selected ? Theme.themeGlobal.selectionPen :Theme.themeGlobal.foregroundPen;

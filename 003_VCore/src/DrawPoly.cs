@@ -499,7 +499,7 @@ namespace V.Core
             {
                 // Each segment is filled as a separate polygon, taking psize points from
                 // m_boundPath starting at the running offset.
-                if ((drawingStyle & DrawingStyle.Image) != 0)
+                if ((drawingStyle & DrawingStyle.ActiveObject) != 0)
                 {
                     int off = 0;
                     foreach (int psize in m_pcount)

@@ -185,7 +185,7 @@ namespace V.Core {
 		}
 		
 		public void Draw(IRenderer renderer, DrawingStyle drawingStyle) {
-		    if((drawingStyle & (DrawingStyle.Solid | DrawingStyle.Outline)) != 0)
+		    if((drawingStyle & (DrawingStyle.ActiveObject | DrawingStyle.InactiveObject)) != 0)
 		    {
 				DrawRoad road = null;
 		    	Brush br = selected ? Theme.themeGlobal.gridMinorBrush : Theme.themeGlobal.roadBrush;

@@ -504,7 +504,7 @@ namespace V.Core
 		public override void Draw(IRenderer renderer, DrawingStyle drawingStyle)
 		{
 			if (Cull(renderer)) return;
-			if ((drawingStyle & (DrawingStyle.Foreground | DrawingStyle.Background)) != 0)
+			if ((drawingStyle & (DrawingStyle.ActiveObject | DrawingStyle.InactiveObject)) != 0)
 			{
 				vector2[] i = imageFrame;
 				PointF[] fimg = vector2.toPointF(i);

@@ -327,7 +327,7 @@ namespace V.Core
 				{
 					// The main menu is looked up first, while the item is still attached to it, so
 					// the new entry can be added to the same menu afterwards.
-					MainMenu mainMenuV1 = item.GetMainMenu();
+					System.Windows.Forms.MainMenu mainMenuV1 = item.GetMainMenu();
 					System.Windows.Forms.MenuItem menuItem = item;
 					// Goes backwards so the remaining indices stay valid if disposing a child
 					// removes it from the collection.

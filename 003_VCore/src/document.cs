@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Xml.Serialization;
 
 using ListAdapter = V.Core.Collections.ListAdapter;
-using XSelection = V.Core.Utils.Selection;
+using XSelection = V.Core.Selection;
 using XVMath = V.Core.Utils.VMath;
 using HoldGlobal = V.Core.UndoRedo.Hold;
 using IRestore = V.Core.UndoRedo.IRestore;
@@ -1549,10 +1549,10 @@ namespace V.Core
       {
         if (road && drawObject is DrawRoad)
         {
-          drawRoadManager.Draw(renderer,V.Core.DrawingStyle.WindowNormal);
+          drawRoadManager.Draw(renderer,V.Core.DrawingStyle.ActiveObject | V.Core.DrawingStyle.InactiveObject);
           road = false;
         }
-        drawObject.Draw(renderer,V.Core.DrawingStyle.WindowNormal);
+        drawObject.Draw(renderer,V.Core.DrawingStyle.ActiveObject | V.Core.DrawingStyle.InactiveObject);
       }
       //inactive time objects
       collisionManager.Draw(renderer, DrawingStyle.InactiveObject);
@@ -1575,14 +1575,14 @@ namespace V.Core
       {
         if (road && drawObject is DrawRoad)
         {
-          drawRoadManager.Draw(renderer,V.Core.DrawingStyle.WindowSelected);
+          drawRoadManager.Draw(renderer,V.Core.DrawingStyle.Selection | V.Core.DrawingStyle.Handle);
           road = false;
         }
-        drawObject.Draw(renderer,V.Core.DrawingStyle.WindowSelected);
+        drawObject.Draw(renderer,V.Core.DrawingStyle.Selection | V.Core.DrawingStyle.Handle);
       }
       foreach (DrawDynaObject drawDynaObject in dynaObjects)
-        drawDynaObject.Draw(renderer, DrawingStyle.WindowSelected);
-      collisionManager.Draw(renderer, DrawingStyle.WindowSelected);
+        drawDynaObject.Draw(renderer, DrawingStyle.Selection | DrawingStyle.Handle);
+      collisionManager.Draw(renderer, DrawingStyle.Selection | DrawingStyle.Handle);
     }
 
     #endregion

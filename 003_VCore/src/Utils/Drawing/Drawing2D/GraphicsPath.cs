@@ -4,7 +4,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-using V.Core.Utils.String;
 
 namespace V.Core.Utils.Drawing.Drawing2D
 {

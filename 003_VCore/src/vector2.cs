@@ -4,84 +4,84 @@ namespace V.Core
     using System.Collections;
     using System.Drawing;
 
-    public class vc22_p
+    public class vector2
     {
         // public
         public double x = 0.0f;
         public double y = 0.0f;
 
-        public vc22_p() { }
-        public vc22_p(float r_) { x = y = r_; }
-        public vc22_p(double r_) { x = y = r_; }
-        public vc22_p(float rx_, float ry_) { x = rx_; y = ry_; }
-        public vc22_p(double rx_, double ry_) { x = rx_; y = ry_; }
-        public vc22_p(vc22_p p_) { x = p_.x; y = p_.y; }
-        public vc22_p(PointF p_) { x = p_.X; y = p_.Y; }
+        public vector2() { }
+        public vector2(float r_) { x = y = r_; }
+        public vector2(double r_) { x = y = r_; }
+        public vector2(float rx_, float ry_) { x = rx_; y = ry_; }
+        public vector2(double rx_, double ry_) { x = rx_; y = ry_; }
+        public vector2(vector2 p_) { x = p_.x; y = p_.y; }
+        public vector2(PointF p_) { x = p_.X; y = p_.Y; }
 
-        public static vc22_p operator - (vc22_p u)
+        public static vector2 operator - (vector2 u)
         {
-            return ( new vc22_p( -u.x, -u.y ) );
+            return ( new vector2( -u.x, -u.y ) );
         }
 
-        public static vc22_p operator + (vc22_p u, vc22_p v)
+        public static vector2 operator + (vector2 u, vector2 v)
         {
-            return ( new vc22_p( u.x + v.x, u.y + v.y ) );
+            return ( new vector2( u.x + v.x, u.y + v.y ) );
         }
 
-        public static vc22_p operator - (vc22_p u, vc22_p v)
+        public static vector2 operator - (vector2 u, vector2 v)
         {
             return
-            ( new vc22_p( u.x - v.x,
+            ( new vector2( u.x - v.x,
                         u.y - v.y )
             );
         }
 
-        public static vc22_p operator * (vc22_p u, vc22_p v)
+        public static vector2 operator * (vector2 u, vector2 v)
         {
             return
-            ( new vc22_p( u.x * v.x,
+            ( new vector2( u.x * v.x,
                         u.y * v.y )
             );
         }
 
-        public static vc22_p operator / (vc22_p u, vc22_p v)
+        public static vector2 operator / (vector2 u, vector2 v)
         {
             return
-            ( new vc22_p( u.x / v.x,
+            ( new vector2( u.x / v.x,
                         u.y / v.y )
             );
         }
 
 
 
-        public static vc22_p operator + (vc22_p u, double s)
+        public static vector2 operator + (vector2 u, double s)
         {
             return
-            ( new vc22_p( u.x + s,
+            ( new vector2( u.x + s,
                         u.y + s )
             );
         }
 
-        public static vc22_p operator - (vc22_p u, double s)
+        public static vector2 operator - (vector2 u, double s)
         {
             return
-            ( new vc22_p( u.x - s,
+            ( new vector2( u.x - s,
                         u.y - s )
             );
         }
 
-        public static vc22_p operator * (vc22_p u, double s)
+        public static vector2 operator * (vector2 u, double s)
         {
             return
-            ( new vc22_p( u.x * s,
+            ( new vector2( u.x * s,
                         u.y * s )
             );
         }
 
-        public static vc22_p operator / (vc22_p u, double s)
+        public static vector2 operator / (vector2 u, double s)
         {
             return
-            ( new vc22_p( u.x / s,
+            ( new vector2( u.x / s,
                         u.y / s )
             );
         }
@@ -92,7 +92,7 @@ namespace V.Core
         /// The 2D cross product, positive when v is counterclockwise from u. For (1,0) and (0,1)
         /// the result is 1.
         /// </summary>
-        public static double operator % (vc22_p u, vc22_p v)
+        public static double operator ^ (vector2 u, vector2 v)
         {
             return u.x * v.y - u.y * v.x;
         }
@@ -100,14 +100,15 @@ namespace V.Core
         /// <summary>
         /// The dot product.
         /// </summary>
-        public static double operator & (vc22_p u, vc22_p v)
+        public static double operator % (vector2 u, vector2 v)
         {
             return u.x * v.x + u.y * v.y;
         }
 
 
 
-        public double Angle
+        [System.Xml.Serialization.XmlIgnore]
+        public double phi
         {
             get
             {
@@ -116,14 +117,15 @@ namespace V.Core
             // Keeps the length and sets the direction in radians.
             set
             {
-                double n = this.Length;
+                double n = this.r;
 
                 x = Math.Cos( value ) * n;
                 y = Math.Sin( value ) * n;
             }
         }
 
-        public double Length
+        [System.Xml.Serialization.XmlIgnore]
+        public double r
         {
             get
             {
@@ -131,7 +133,7 @@ namespace V.Core
             }
             set
             {
-                double n = this.Length;
+                double n = this.r;
 
                 // A zero vector has no direction, so it becomes (value, 0).
                 if ( n != 0.0f )
@@ -149,7 +151,8 @@ namespace V.Core
 
 
 
-        public double Length2
+        [System.Xml.Serialization.XmlIgnore]
+        public double r2
         {
             get
             {
@@ -157,29 +160,29 @@ namespace V.Core
             }
             set
             {
-                this.Length = Math.Sqrt( value );
+                this.r = Math.Sqrt( value );
             }
         }
 
 
 
-        public vc22_p Perp
+        public vector2 normal
         {
             get
             {
-                return new vc22_p( -y, x );
+                return new vector2( -y, x );
             }
         }
 
-        public static vc22_p Zero
+        public static vector2 empty
         {
             get
             {
-                return new vc22_p();
+                return new vector2();
             }
         }
 
-        public bool IsSame(vc22_p a)
+        public bool equals(vector2 a)
         {
             return
             (
@@ -188,7 +191,7 @@ namespace V.Core
             );
         }
 
-        public vc22_p Lerp(vc22_p v, double l)
+        public vector2 lerp(vector2 v, double l)
         {
             return ( ( v - this ) * l + this );
         }
@@ -196,23 +199,23 @@ namespace V.Core
         /// <summary>
         /// A zero vector is returned as a zero copy rather than producing NaN.
         /// </summary>
-        public vc22_p Normalized()
+        public vector2 normalize()
         {
-            double n = this.Length;
+            double n = this.r;
 
             if ( n == 0.0f )
             {
-                return new vc22_p( x, y );
+                return new vector2( x, y );
             }
 
-            return new vc22_p( x / n, y / n );
+            return new vector2( x / n, y / n );
         }
 
-        public static vc22_p Min(vc22_p [] v)
+        public static vector2 Min(vector2 [] v)
         {
-            vc22_p u = null;
+            vector2 u = null;
 
-            foreach ( vc22_p w in v )
+            foreach ( vector2 w in v )
             {
                 u = Min( u, w );
             }
@@ -220,9 +223,9 @@ namespace V.Core
             return u;
         }
 
-        public static vc22_p Min(vc22_p [] v, int a, int n)
+        public static vector2 Min(vector2 [] v, int a, int n)
         {
-            vc22_p z = null;
+            vector2 z = null;
 
             for (; n > 0; n-- )
             {
@@ -236,7 +239,7 @@ namespace V.Core
         /// Null stands for "no point yet", so the array forms can fold from null. An empty array
         /// gives null.
         /// </summary>
-        public static vc22_p Min(vc22_p a, vc22_p b)
+        public static vector2 Min(vector2 a, vector2 b)
         {
             if ( a != null )
             {
@@ -244,7 +247,7 @@ namespace V.Core
                 {
                     return
                     (
-                        new vc22_p( Math.Min( a.x, b.x ),
+                        new vector2( Math.Min( a.x, b.x ),
                                     Math.Min( a.y, b.y ) )
                     );
                 }
@@ -255,27 +258,27 @@ namespace V.Core
             return b;
         }
 
-        public static vc22_p Min(vc22_p a, double wx, double wy)
+        public static vector2 Min(vector2 a, double wx, double wy)
         {
             if ( a != null )
             {
                 return
                 (
-                    new vc22_p( Math.Min( a.x, wx ),
+                    new vector2( Math.Min( a.x, wx ),
                                 Math.Min( a.y, wy ) )
                 );
             }
 
-            return ( new vc22_p( wx, wy ) );
+            return ( new vector2( wx, wy ) );
         }
 
 
 
-        public static vc22_p Max(vc22_p [] v)
+        public static vector2 Max(vector2 [] v)
         {
-            vc22_p u = null;
+            vector2 u = null;
 
-            foreach ( vc22_p w in v )
+            foreach ( vector2 w in v )
             {
                 u = Max( u, w );
             }
@@ -283,9 +286,9 @@ namespace V.Core
             return u;
         }
 
-        public static vc22_p Max(vc22_p [] v, int a, int n)
+        public static vector2 Max(vector2 [] v, int a, int n)
         {
-            vc22_p z = null;
+            vector2 z = null;
 
             for ( ; n > 0; n-- )
             {
@@ -295,7 +298,7 @@ namespace V.Core
             return z;
         }
 
-        public static vc22_p Max(vc22_p a, vc22_p b)
+        public static vector2 Max(vector2 a, vector2 b)
         {
             if ( a != null )
             {
@@ -303,7 +306,7 @@ namespace V.Core
                 {
                     return
                     (
-                        new vc22_p( Math.Max( a.x, b.x ),
+                        new vector2( Math.Max( a.x, b.x ),
                                     Math.Max( a.y, b.y ) )
                     );
                 }
@@ -314,28 +317,28 @@ namespace V.Core
             return b;
         }
 
-        public static vc22_p Max(vc22_p a, double wx, double wy)
+        public static vector2 Max(vector2 a, double wx, double wy)
         {
             if ( a != null )
             {
                 return
                 (
-                    new vc22_p( Math.Max( a.x, wx ),
+                    new vector2( Math.Max( a.x, wx ),
                                 Math.Max( a.y, wy ) )
                 );
             }
 
-            return ( new vc22_p( wx, wy ) );
+            return ( new vector2( wx, wy ) );
         }
 
-        public static vc22_p FromPolar(double l, double n)
+        public static vector2 polar(double l, double n)
         {
-            return new vc22_p( Math.Cos( n ) * l, Math.Sin( n ) * l );
+            return new vector2( Math.Cos( n ) * l, Math.Sin( n ) * l );
         }
 
-        public vc22_p Abs()
+        public vector2 abs()
         {
-            return new vc22_p( Math.Abs( x ), Math.Abs( y ) );
+            return new vector2( Math.Abs( x ), Math.Abs( y ) );
         }
 
 
@@ -344,7 +347,7 @@ namespace V.Core
         /// Float bounds of v[a..a+n-1]. Any invalid range gives Empty, and a single point gives
         /// zero size.
         /// </summary>
-        public static RectangleF Bounds(vc22_p [] v, int a, int n)
+        public static RectangleF boundary(vector2 [] v, int a, int n)
         {
             RectangleF w = RectangleF.Empty;
             bool       z = true;
@@ -359,7 +362,7 @@ namespace V.Core
             {
                 for (; n > 0; n-- )
                 {
-                    vc22_p s = v[a];
+                    vector2 s = v[a];
 
                     if ( z )
                     {
@@ -394,14 +397,14 @@ namespace V.Core
             return w;
         }
 
-        public static RectangleF Bounds(vc22_p [] v)
+        public static RectangleF boundary(vector2 [] v)
         {
             if ( v == null )
             {
                 return RectangleF.Empty;
             }
 
-            return ( vc22_p.Bounds( v, 0, v.Length ) );
+            return ( vector2.boundary( v, 0, v.Length ) );
         }
 
         /// <summary>
@@ -410,9 +413,9 @@ namespace V.Core
         /// segment end. Returns null, with d = MaxValue, when v or s is null or s has fewer than
         /// two points.
         /// </summary>
-        public static vc22_p NearestOnPolyline(vc22_p v, vc22_p [] s, int a, int n, out int l, out vc22_p t, out double d)
+        public static vector2 distance(vector2 v, vector2 [] s, int a, int n, out int l, out vector2 t, out double d)
         {
-            vc22_p u = null;
+            vector2 u = null;
 
             l = a;
             d = double.MaxValue;
@@ -429,16 +432,16 @@ namespace V.Core
             {
                 // Both polyline ends are tried first, so a v lying beyond either end is measured
                 // to the end point.
-                d = ( v - ( u = s[a] ) ).Length;
-                t = ( s[l = ( a + 1 )] - u ).Normalized();
+                d = ( v - ( u = s[a] ) ).r;
+                t = ( s[l = ( a + 1 )] - u ).normalize();
 
-                if ( ( v - s[a + n - 1] ).Length < d )
+                if ( ( v - s[a + n - 1] ).r < d )
                 {
-                    d = ( v - ( u = s[l = ( a + n - 1 )] ) ).Length;
-                    t = ( u - s[l - 1] ).Normalized();
+                    d = ( v - ( u = s[l = ( a + n - 1 )] ) ).r;
+                    t = ( u - s[l - 1] ).normalize();
                 }
 
-                if ( ( t % ( s[l] - v ) ) < 0.0f ) { d = -d; }
+                if ( ( t ^ ( s[l] - v ) ) < 0.0f ) { d = -d; }
 
 
 
@@ -449,20 +452,20 @@ namespace V.Core
 
                 for (; n > 0; a++, n-- )
                 {
-                    vc22_p q  = s[a - 1];
-                    vc22_p sb = s[a];
-                    vc22_p o  = ( n > 1 ) ? s[a + 1] : null;
+                    vector2 q  = s[a - 1];
+                    vector2 sb = s[a];
+                    vector2 o  = ( n > 1 ) ? s[a + 1] : null;
 
 
 
-                    vc22_p db = sb - q;
-                    vc22_p eb = sb - v;
+                    vector2 db = sb - q;
+                    vector2 eb = sb - v;
 
 
-                    vc22_p pb = null;
+                    vector2 pb = null;
 
                     double m = 0.0f;
-                    double k = DistanceToLine( v, q, sb, out pb, out m );
+                    double k = distancePointAxis( v, q, sb, out pb, out m );
 
                     // The foot of the perpendicular falls outside this segment. Only an inner
                     // vertex whose neighbouring segments lie on opposite sides of v in direction
@@ -474,8 +477,8 @@ namespace V.Core
                             continue;
                         }
 
-                        if ( ( ( ( sb - q ).Normalized() & ( v - sb ).Normalized() ) *
-                        (  ( ( o - sb ).Normalized() & ( v - sb ).Normalized() ) ) ) >= 0.0f )
+                        if ( ( ( ( sb - q ).normalize() % ( v - sb ).normalize() ) *
+                        (  ( ( o - sb ).normalize() % ( v - sb ).normalize() ) ) ) >= 0.0f )
                         {
                             continue;
                         }
@@ -484,9 +487,9 @@ namespace V.Core
 
                         // At a corner the tangent is the bisector of the two segment directions,
                         // so the sign test is fair to both sides.
-                        db = db.Normalized() + ( o - sb ).Normalized();
+                        db = db.normalize() + ( o - sb ).normalize();
 
-                        k  = ( v - sb ).Length;
+                        k  = ( v - sb ).r;
                         pb = sb;
                     }
 
@@ -495,8 +498,8 @@ namespace V.Core
                     {
                         // The sign follows the cross product of the tangent with sb - v, which
                         // keeps one side of the line positive.
-                        d = ( ( db % eb ) > 0.0f ) ? k : -k;
-                        t = db.Normalized();
+                        d = ( ( db ^ eb ) > 0.0f ) ? k : -k;
+                        t = db.normalize();
                         l = a;
                         u = pb;
                     }
@@ -513,7 +516,7 @@ namespace V.Core
         /// Builds an outline offset by ud along the left perpendicular of each segment. Returns
         /// null on fewer than two points or on an exception.
         /// </summary>
-        public static vc22_p [] MakeRim(vc22_p [] v, double ud)
+        public static vector2 [] offsetPath(vector2 [] v, double ud)
         {
             if ( ( v == null ) ||
                  ( v.Length     < 2 ) )
@@ -536,8 +539,8 @@ namespace V.Core
                 {
                     // Perp of (v[n-1] - v[n]) rotates the direction by 90 degrees, so a negative
                     // ud puts the rim on the other side.
-                    vc22_p t = ( v[n - 1] - v[n] ).Normalized().Perp;
-                    vc22_p u = t * ud;
+                    vector2 t = ( v[n - 1] - v[n] ).normalize().normal;
+                    vector2 u = t * ud;
 
                     r.Add( v[n - 1] + u );
                     r.Add( v[n]     + u );
@@ -551,14 +554,14 @@ namespace V.Core
                 // ends get the same object, so the pass that follows can drop the duplicate.
                 for (int n = 0; n < r.Count - 3; n += 2 )
                 {
-                    vc22_p m0 = (vc22_p) ( r[n] );
-                    vc22_p m1 = (vc22_p) ( r[n + 1] );
+                    vector2 m0 = (vector2) ( r[n] );
+                    vector2 m1 = (vector2) ( r[n + 1] );
 
-                    vc22_p m2 = (vc22_p) ( r[n + 2] );
-                    vc22_p m3 = (vc22_p) ( r[n + 3] );
+                    vector2 m2 = (vector2) ( r[n + 2] );
+                    vector2 m3 = (vector2) ( r[n + 3] );
 
                     double     t;
-                    vc22_p m4 = SegmentIntersect( m0, m1, m2, m3, out t );
+                    vector2 m4 = intersectLines( m0, m1, m2, m3, out t );
 
                     if ( m4 != null )
                     {
@@ -570,7 +573,7 @@ namespace V.Core
 
                 for (int n = 1; n < r.Count - 1; n++ )
                 {
-                    if ( ( (vc22_p) ( r[n] ) ).IsSame( (vc22_p) ( r[n - 1] ) ) )
+                    if ( ( (vector2) ( r[n] ) ).equals( (vector2) ( r[n - 1] ) ) )
                     {
                         // Decrementing n rechecks the same index after removal, so runs of equal
                         // points collapse to one.
@@ -579,7 +582,7 @@ namespace V.Core
                 }
 
 
-                return (vc22_p []) ( r.ToArray( typeof( vc22_p ) ) );
+                return (vector2 []) ( r.ToArray( typeof( vector2 ) ) );
             }
             catch (System.Exception e)
             {
@@ -601,7 +604,7 @@ namespace V.Core
         /// onward, otherwise the start up to pon. dist gets the length from l[0] to pon. np must be
         /// between 1 and l.Length.
         /// </summary>
-        public static vc22_p [] CutPolyline(vc22_p [] l, vc22_p pon, int np, bool forw, out double dist)
+        public static vector2 [] slice(vector2 [] l, vector2 pon, int np, bool forw, out double dist)
         {
             dist = 0.0f;
 
@@ -622,10 +625,10 @@ namespace V.Core
                 {
                     for (int n = 1; n < np; n++ )
                     {
-                        dist += ( l[n] - l[n - 1] ).Length;
+                        dist += ( l[n] - l[n - 1] ).r;
                     }
 
-                    dist += ( pon - l[np - 1] ).Length;
+                    dist += ( pon - l[np - 1] ).r;
 
 
 
@@ -645,18 +648,18 @@ namespace V.Core
                     {
                         if ( n > 0 )
                         {
-                            dist += ( l[n] - l[n - 1] ).Length;
+                            dist += ( l[n] - l[n - 1] ).r;
                         }
 
                         r.Add( l[n] );
                     }
 
-                    dist += ( pon - l[np - 1] ).Length;
+                    dist += ( pon - l[np - 1] ).r;
                     r.Add( pon );
                 }
 
 
-                return (vc22_p []) ( r.ToArray( typeof( vc22_p ) ) );
+                return (vector2 []) ( r.ToArray( typeof( vector2 ) ) );
             }
             catch (System.Exception e)
             {
@@ -666,7 +669,7 @@ namespace V.Core
             return l;
         }
 
-        public static bool BoxesOverlap(vc22_p au, vc22_p ad, vc22_p bu, vc22_p bd)
+        public static bool BoxesOverlap(vector2 au, vector2 ad, vector2 bu, vector2 bd)
         {
             return ( ( au.x <= bd.x ) && ( bu.x <= ad.x ) && ( au.y <= bd.y ) && ( bu.y <= ad.y ) );
         }
@@ -674,7 +677,7 @@ namespace V.Core
         /// <summary>
         /// True when the point lies within the box spanning -d to d.
         /// </summary>
-        public bool InRange(vc22_p d)
+        public bool testPointIn(vector2 d)
         {
             return ( x <= d.x ) && ( -d.x <= x ) && ( y <= d.y ) && ( -d.y <= y );
         }
@@ -683,24 +686,24 @@ namespace V.Core
         /// <summary>
         /// Even-odd rule by default.
         /// </summary>
-        public static bool Inside(vc22_p v, vc22_p [] s)
+        public static bool testPointIn(vector2 v, vector2 [] s)
         {
             if ( s == null )
             {
                 return false;
             }
 
-            return vc22_p.Inside( v, s, 0, s.Length, false );
+            return vector2.testPointIn( v, s, 0, s.Length, false );
         }
 
-        public static bool Inside(vc22_p v, vc22_p [] s, bool l)
+        public static bool testPointIn(vector2 v, vector2 [] s, bool l)
         {
             if ( s == null )
             {
                 return false;
             }
 
-            return vc22_p.Inside( v, s, 0, s.Length, l );
+            return vector2.testPointIn( v, s, 0, s.Length, l );
         }
 
         /// <summary>
@@ -708,7 +711,7 @@ namespace V.Core
         /// downward edges count -1 (the nonzero winding rule). Fewer than three points is never
         /// inside.
         /// </summary>
-        public static bool Inside(vc22_p v, vc22_p [] s, int a, int n, bool l)
+        public static bool testPointIn(vector2 v, vector2 [] s, int a, int n, bool l)
         {
             if (
                 ( v == null ) ||
@@ -728,10 +731,10 @@ namespace V.Core
                 // counts a shared vertex once and skips horizontal edges, so q.y is never zero in
                 // the division.
                 bool      ww = ( s[u + a].y > s[( u + 1 ) % n + a].y );
-                vc22_p w = ww ? s[( u + 1 ) % n + a] : s[u + a];
-                vc22_p z = ww ? s[u + a] : s[( u + 1 ) % n + a];
+                vector2 w = ww ? s[( u + 1 ) % n + a] : s[u + a];
+                vector2 z = ww ? s[u + a] : s[( u + 1 ) % n + a];
 
-                vc22_p q = z - w;
+                vector2 q = z - w;
 
                 if (
                     ( v.y >= w.y ) &&
@@ -746,11 +749,11 @@ namespace V.Core
             return ( l ) ? ( t != 0 ) : ( ( t % 2 ) == 1 );
         }
 
-        public static bool AnyInside(vc22_p [] a, vc22_p [] b)
+        public static bool AnyInside(vector2 [] a, vector2 [] b)
         {
-            foreach ( vc22_p v in (a) )
+            foreach ( vector2 v in (a) )
             {
-                if ( vc22_p.Inside( v, b ) )
+                if ( vector2.testPointIn( v, b ) )
                 {
                     return true;
                 }
@@ -765,22 +768,22 @@ namespace V.Core
         /// Returns the crossing of segments ab and cd, or null. l gets the parameter along ab, e.g.
         /// 0.5 at its middle. Parallel segments give null.
         /// </summary>
-        public static vc22_p SegmentIntersect(vc22_p a, vc22_p b, vc22_p c, vc22_p d, out double l)
+        public static vector2 intersectLines(vector2 a, vector2 b, vector2 c, vector2 d, out double l)
         {
-            l = ( ( b - a ) % ( d - c ) );
+            l = ( ( b - a ) ^ ( d - c ) );
 
             if ( l != 0.0f )
             {
-                l = ( ( c - a ) % ( d - c ) ) / l;
+                l = ( ( c - a ) ^ ( d - c ) ) / l;
 
                 if ( ( l >= 0.0f)&&
                      ( l <= 1.0f ) )
                 {
-                    vc22_p o = ( b - a ) * l + a;
+                    vector2 o = ( b - a ) * l + a;
 
                     // The dot product of (d - o) and (c - o) is negative only when o lies strictly
                     // between c and d, so touching an end point of cd does not count.
-                    if ( ( ( d - o ) & ( c - o ) ) < 0.0f )
+                    if ( ( ( d - o ) % ( c - o ) ) < 0.0f )
                     {
                         return o;
                     }
@@ -794,33 +797,33 @@ namespace V.Core
         /// <summary>
         /// Crossing of the infinite lines through ab and cd. Returns null when they are parallel.
         /// </summary>
-        public static vc22_p LineIntersect(vc22_p a, vc22_p b, vc22_p c, vc22_p d)
+        public static vector2 intersectAxes(vector2 a, vector2 b, vector2 c, vector2 d)
         {
-            double l = ( ( b - a ) % ( d - c ) );
+            double l = ( ( b - a ) ^ ( d - c ) );
             if ( l == 0.0f ) { return null; }
 
 
             return
             (
-                ( b - a ) * ( ( c - a ) % ( d - c ) ) / l + a
+                ( b - a ) * ( ( c - a ) ^ ( d - c ) ) / l + a
             );
         }
 
-        public static bool Overlap(vc22_p [] a, vc22_p [] b)
+        public static bool testIntersect(vector2 [] a, vector2 [] b)
         {
-            return vc22_p.Overlap( a, 0, a.Length, b, 0, b.Length );
+            return vector2.testIntersect( a, 0, a.Length, b, 0, b.Length );
         }
 
         /// <summary>
         /// A cheap bounding-box reject comes first, then containment of any vertex (winding rule),
         /// then edge crossings. Closing edges wrap with % n.
         /// </summary>
-        public static bool Overlap(vc22_p [] a, int la, int na, vc22_p [] b, int lb, int nb)
+        public static bool testIntersect(vector2 [] a, int la, int na, vector2 [] b, int lb, int nb)
         {
             if
             (
-                !vc22_p.BoxesOverlap( vc22_p.Min( a, la, na ), vc22_p.Max( a, la, na ),
-                                      vc22_p.Min( b, lb, nb ), vc22_p.Max( b, lb, nb ) )
+                !vector2.BoxesOverlap( vector2.Min( a, la, na ), vector2.Max( a, la, na ),
+                                      vector2.Min( b, lb, nb ), vector2.Max( b, lb, nb ) )
             )
             {
                 return false;
@@ -829,7 +832,7 @@ namespace V.Core
 
             for (int n = 0; n < na; n++ )
             {
-                if ( vc22_p.Inside( a[la + n], b, lb, nb, true ) )
+                if ( vector2.testPointIn( a[la + n], b, lb, nb, true ) )
                 {
                     return true;
                 }
@@ -837,7 +840,7 @@ namespace V.Core
 
             for (int n = 0; n < nb; n++ )
             {
-                if ( vc22_p.Inside( b[lb + n], a, la, na, true ) )
+                if ( vector2.testPointIn( b[lb + n], a, la, na, true ) )
                 {
                     return true;
                 }
@@ -848,15 +851,15 @@ namespace V.Core
             {
                 for (int d = 0; d < nb; d++ )
                 {
-                    vc22_p ww = a[n + la];
-                    vc22_p qw = a[( ( n + 1 ) % na ) + la];
+                    vector2 ww = a[n + la];
+                    vector2 qw = a[( ( n + 1 ) % na ) + la];
 
-                    vc22_p ew = b[d + lb];
-                    vc22_p rw = b[( ( d + 1 ) % nb ) + lb];
+                    vector2 ew = b[d + lb];
+                    vector2 rw = b[( ( d + 1 ) % nb ) + lb];
 
                     double t = 0.0f;
 
-                    if ( vc22_p.SegmentIntersect(ww, qw, ew, rw, out t) != null )
+                    if ( vector2.intersectLines(ww, qw, ew, rw, out t) != null )
                     {
                         return true;
                     }
@@ -871,25 +874,25 @@ namespace V.Core
         /// all edge crossings. More than two points are sorted by angle around their mean, which
         /// gives a correct outline only for convex overlaps.
         /// </summary>
-        public static vc22_p [] Intersection(vc22_p [] a, vc22_p [] b)
+        public static vector2 [] Intersection(vector2 [] a, vector2 [] b)
         {
             ArrayList cs = new ArrayList();
 
 
-            if ( vc22_p.BoxesOverlap( vc22_p.Min( a ), vc22_p.Max( a ), vc22_p.Min( b ), vc22_p.Max( b ) ) )
+            if ( vector2.BoxesOverlap( vector2.Min( a ), vector2.Max( a ), vector2.Min( b ), vector2.Max( b ) ) )
             {
                 {
-                    foreach ( vc22_p v in a )
+                    foreach ( vector2 v in a )
                     {
-                        if ( vc22_p.Inside( v, b ) )
+                        if ( vector2.testPointIn( v, b ) )
                         {
                             cs.Add( v );
                         }
                     }
 
-                    foreach ( vc22_p v in b )
+                    foreach ( vector2 v in b )
                     {
-                        if ( vc22_p.Inside( v, a ) )
+                        if ( vector2.testPointIn( v, a ) )
                         {
                             cs.Add( v );
                         }
@@ -899,7 +902,7 @@ namespace V.Core
 
 
                 {
-                    vc22_p t = null;
+                    vector2 t = null;
 
                     {
                         for (int n = 0; n < a.Length; n++ )
@@ -907,7 +910,7 @@ namespace V.Core
                             for (int u = 0; u < b.Length; u++ )
                             {
                                 double     d;
-                                if ( ( t = vc22_p.SegmentIntersect( a[n], a[( n + 1 ) % a.Length], b[u], b[( u + 1 ) % b.Length], out d) ) != null )
+                                if ( ( t = vector2.intersectLines( a[n], a[( n + 1 ) % a.Length], b[u], b[( u + 1 ) % b.Length], out d) ) != null )
                                 {
                                     cs.Add( t );
                                 }
@@ -922,11 +925,11 @@ namespace V.Core
                 if ( cs.Count > 2 )
                 {
                     {
-                        vc22_p h = (vc22_p) ( cs[0] );
+                        vector2 h = (vector2) ( cs[0] );
 
                         for (int n = 1; n < cs.Count; n++ )
                         {
-                            h = h + (vc22_p) ( cs[n] );
+                            h = h + (vector2) ( cs[n] );
                         }
 
                         h = ( h / cs.Count );
@@ -936,33 +939,33 @@ namespace V.Core
             }
 
 
-            return (vc22_p []) ( cs.ToArray( typeof( vc22_p ) ) );
+            return (vector2 []) ( cs.ToArray( typeof( vector2 ) ) );
         }
 
         /// <summary>
         /// Of the crossings of segment point_a to point_b with polygon pix, returns the one
         /// farthest from point_a, or null if there is none.
         /// </summary>
-        public static vc22_p PolygonHit(vc22_p point_a, vc22_p point_b, vc22_p [] pix)
+        public static vector2 intersect(vector2 point_a, vector2 point_b, vector2 [] pix)
         {
-            vc22_p result = null;
-            vc22_p temp   = null;
+            vector2 result = null;
+            vector2 temp   = null;
 
             for (int n = 0; n < pix.Length; n++ )
             {
-                vc22_p pa = point_a;
-                vc22_p pb = point_b;
-                vc22_p a  = pix[n];
-                vc22_p b  = pix[( n + 1 ) % pix.Length];
+                vector2 pa = point_a;
+                vector2 pb = point_b;
+                vector2 a  = pix[n];
+                vector2 b  = pix[( n + 1 ) % pix.Length];
 
                 double     t_;
-                if ( ( temp = vc22_p.SegmentIntersect( pa, pb, a, b, out t_ ) ) != null )
+                if ( ( temp = vector2.intersectLines( pa, pb, a, b, out t_ ) ) != null )
                 {
                     if
                     (
                         ( result == null ) ||
-                        ( ( temp - point_a ).Length >
-                            ( result - point_a ).Length )
+                        ( ( temp - point_a ).r >
+                            ( result - point_a ).r )
                     )
                     {
                         result = temp;
@@ -978,22 +981,22 @@ namespace V.Core
         /// vertex of the inner polygon along dir onto the other, swapping the polygons first if
         /// poly_b has a vertex inside poly_a.
         /// </summary>
-        public static vc22_p [] Contact(vc22_p [] poly_a, vc22_p [] poly_b, vc22_p dir)
+        public static vector2 [] intersectMoving(vector2 [] poly_a, vector2 [] poly_b, vector2 dir)
         {
             ArrayList r                                          = new ArrayList();
-            vc22_p temp = null;
+            vector2 temp = null;
 
             for (int n = 0; n < poly_a.Length; n++ )
             {
                 for (int a = 0; a < poly_b.Length; a++ )
                 {
-                    vc22_p pa = poly_a[n];
-                    vc22_p pb = poly_a[( n + 1 ) % poly_a.Length];
-                    vc22_p pc = poly_b[a];
-                    vc22_p pd = poly_b[( a + 1 ) % poly_b.Length];
+                    vector2 pa = poly_a[n];
+                    vector2 pb = poly_a[( n + 1 ) % poly_a.Length];
+                    vector2 pc = poly_b[a];
+                    vector2 pd = poly_b[( a + 1 ) % poly_b.Length];
 
                     double     t_;
-                    if ( ( temp = vc22_p.SegmentIntersect( pa, pb, pc, pd, out t_) ) != null )
+                    if ( ( temp = vector2.intersectLines( pa, pb, pc, pd, out t_) ) != null )
                     {
                         r.Add( temp );
                     }
@@ -1005,9 +1008,9 @@ namespace V.Core
             {
                 r.Clear();
 
-                if ( vc22_p.AnyInside( poly_b, poly_a ) )
+                if ( vector2.AnyInside( poly_b, poly_a ) )
                 {
-                    vc22_p [] swap = poly_a;
+                    vector2 [] swap = poly_a;
                     poly_a = poly_b;
                     poly_b = swap;
                 }
@@ -1016,13 +1019,13 @@ namespace V.Core
                 {
                     for (int pd = 0; pd < poly_b.Length; pd++ )
                     {
-                        vc22_p pa = poly_a[n];
-                        vc22_p pb = poly_a[n] + dir;
-                        vc22_p pc = poly_b[pd];
-                        vc22_p pt = poly_b[( pd + 1 ) % poly_b.Length];
+                        vector2 pa = poly_a[n];
+                        vector2 pb = poly_a[n] + dir;
+                        vector2 pc = poly_b[pd];
+                        vector2 pt = poly_b[( pd + 1 ) % poly_b.Length];
 
                         double     t_;
-                        if ( ( temp = vc22_p.SegmentIntersect( pa, pb, pc, pt, out t_ ) ) != null )
+                        if ( ( temp = vector2.intersectLines( pa, pb, pc, pt, out t_ ) ) != null )
                         {
                             r.Add( temp );
                         }
@@ -1035,54 +1038,54 @@ namespace V.Core
 
 
 
-            return (vc22_p []) ( r.ToArray( typeof( vc22_p ) ) );
+            return (vector2 []) ( r.ToArray( typeof( vector2 ) ) );
         }
 
         /// <summary>
         /// Distance from what to the infinite line ab. t gives the foot's position along ab (0 at
         /// a, 1 at b, outside 0 to 1 beyond the segment). Equal a and b give the distance to a.
         /// </summary>
-        public static double DistanceToLine(vc22_p what, vc22_p a, vc22_p b, out vc22_p pout, out double t)
+        public static double distancePointAxis(vector2 what, vector2 a, vector2 b, out vector2 pout, out double t)
         {
             t = 0.0f;
 
-            if ( a.IsSame( b ) )
+            if ( a.equals( b ) )
             {
                 pout = a;
-                return ( what - pout ).Length;
+                return ( what - pout ).r;
             }
 
-            t = ( ( what - a ) & ( b - a ) ) / ( b - a ).Length2;
+            t = ( ( what - a ) % ( b - a ) ) / ( b - a ).r2;
 
             pout = ( b - a ) * t + a;
 
-            return ( pout - what ).Length;
+            return ( pout - what ).r;
         }
 
         /// <summary>
         /// Fans the polygon from v[0]. Each triangle's centroid is found as the crossing of two
         /// medians and weighted by its Heron area. Returns null when no triangle gives a crossing.
         /// </summary>
-        public static vc22_p Centroid(vc22_p [] v)
+        public static vector2 Centroid(vector2 [] v)
         {
-            vc22_p result = null;
+            vector2 result = null;
             double sum    = 0;
 
             for (int n = 1; n < v.Length - 1; n++ )
             {
-                vc22_p pou;
+                vector2 pou;
                 double t_;
                 if
                 (
-                    ( pou = vc22_p.SegmentIntersect
+                    ( pou = vector2.intersectLines
                         (
                             v[0], ( v[n] + v[n + 1] ) / 2.0f,
                             v[n], ( v[0] + v[n + 1] ) / 2.0f, out t_ ) ) != null
                 )
                 {
-                    double los = ( v[n]     - v[0] ).Length;
-                    double lns = ( v[n + 1] - v[n] ).Length;
-                    double ac  = ( v[0]     - v[n + 1] ).Length;
+                    double los = ( v[n]     - v[0] ).r;
+                    double lns = ( v[n + 1] - v[n] ).r;
+                    double ac  = ( v[0]     - v[n + 1] ).r;
 
                     double p   = ( los + lns + ac ) * 0.5f;
                     // Clamped at zero so that rounding on near-degenerate triangles cannot take
@@ -1105,14 +1108,14 @@ namespace V.Core
             return result / sum;
         }
 
-        public static vc22_p IntersectionCentroid(vc22_p [] p0, vc22_p [] p1)
+        public static vector2 center(vector2 [] p0, vector2 [] p1)
         {
-            if ( !vc22_p.Overlap( p0, p1 ) )
+            if ( !vector2.testIntersect( p0, p1 ) )
             {
                 return null;
             }
 
-            return vc22_p.Centroid( vc22_p.Intersection( p0, p1 ) );
+            return vector2.Centroid( vector2.Intersection( p0, p1 ) );
         }
 
         /// <summary>
@@ -1120,11 +1123,11 @@ namespace V.Core
         /// unchanged when p is null, pos lies outside p, fewer than three points result, or
         /// anything throws.
         /// </summary>
-        public static vc22_p [] CutView(vc22_p [] p, vc22_p pos, vc22_p lb, vc22_p rt)
+        public static vector2 [] CutView(vector2 [] p, vector2 pos, vector2 lb, vector2 rt)
         {
             try
             {
-                if ( ( p == null ) || ( !vc22_p.Inside( pos, p ) ) )
+                if ( ( p == null ) || ( !vector2.testPointIn( pos, p ) ) )
                 {
                     return p;
                 }
@@ -1135,7 +1138,7 @@ namespace V.Core
 
                 for (int n = 1; n < p.Length; n++ )
                 {
-                    if ( ( p[n] - pos ).Length > ( p[lp] - pos ).Length )
+                    if ( ( p[n] - pos ).r > ( p[lp] - pos ).r )
                     {
                         lp = n;
                     }
@@ -1145,8 +1148,8 @@ namespace V.Core
                     // Each ray end is pushed 0.03 units further out along the direction from pos
                     // toward twice the corner minus the far vertex, so the ray reaches a little
                     // past the corner.
-                    vc22_p lt = ( ( lb * 2.0f - p[lp] ) - pos ).Normalized() * 0.03 + lb;
-                    vc22_p rb = ( ( rt * 2.0f - p[lp] ) - pos ).Normalized() * 0.03 + rt;
+                    vector2 lt = ( ( lb * 2.0f - p[lp] ) - pos ).normalize() * 0.03 + lb;
+                    vector2 rb = ( ( rt * 2.0f - p[lp] ) - pos ).normalize() * 0.03 + rt;
 
 
 
@@ -1157,10 +1160,10 @@ namespace V.Core
                     int       u = 0;
                     for (int n = 0; n < p.Length; n++ )
                     {
-                        vc22_p lp0 = p[( n + lp ) % p.Length];
-                        vc22_p lp1 = p[( ( n + lp + 1 ) % p.Length )];
+                        vector2 lp0 = p[( n + lp ) % p.Length];
+                        vector2 lp1 = p[( ( n + lp + 1 ) % p.Length )];
 
-                        vc22_p p0  = vc22_p.SegmentIntersect( lp0, lp1, pos, lt, out d );
+                        vector2 p0  = vector2.intersectLines( lp0, lp1, pos, lt, out d );
 
                         // d is the parameter along the polygon edge. Hits at or beyond its end are
                         // dropped so that a vertex is not counted on two neighbouring edges.
@@ -1169,7 +1172,7 @@ namespace V.Core
                             p0  = null;
                         }
 
-                        vc22_p p1  = vc22_p.SegmentIntersect( lp0, lp1, pos, rb, out d );
+                        vector2 p1  = vector2.intersectLines( lp0, lp1, pos, rb, out d );
 
                         if ( d  >= 1.0f )
                         {
@@ -1191,7 +1194,7 @@ namespace V.Core
                         if ((p0!=null)&&
                             (p1!=null) )
                         {
-                            cs.Add( ( ( p1 - lp0 ).Length < ( p0 - lp0 ).Length ) ? p1 : p0 );
+                            cs.Add( ( ( p1 - lp0 ).r < ( p0 - lp0 ).r ) ? p1 : p0 );
                             cs.Add( pos );
                             break;
                         }
@@ -1235,17 +1238,17 @@ namespace V.Core
 
                     for (int n = p.Length; n > 0; n-- )
                     {
-                        vc22_p lp0 = p[( n + lp ) % p.Length];
-                        vc22_p lp1 = p[( n + lp - 1 ) % p.Length];
+                        vector2 lp0 = p[( n + lp ) % p.Length];
+                        vector2 lp1 = p[( n + lp - 1 ) % p.Length];
 
-                        vc22_p p0  = vc22_p.SegmentIntersect( lp0, lp1, pos, lt, out d );
+                        vector2 p0  = vector2.intersectLines( lp0, lp1, pos, lt, out d );
 
                         if ( d  >= 1.0 )
                         {
                             p0  = null;
                         }
 
-                        vc22_p p1  = vc22_p.SegmentIntersect( lp0, lp1, pos, rb, out d );
+                        vector2 p1  = vector2.intersectLines( lp0, lp1, pos, rb, out d );
 
                         if ( d  >= 1.0 )
                         {
@@ -1263,7 +1266,7 @@ namespace V.Core
                         if ((p0!=null)&&
                             (p1!=null) )
                         {
-                            cs.Insert( 0, ( ( p1 - lp0 ).Length < ( p0 - lp0 ).Length ) ? p1 : p0 );
+                            cs.Insert( 0, ( ( p1 - lp0 ).r < ( p0 - lp0 ).r ) ? p1 : p0 );
                             break;
                         }
 
@@ -1295,7 +1298,7 @@ namespace V.Core
 
                     if ( cs.Count > 2 )
                     {
-                        return (vc22_p []) ( cs.ToArray( typeof( vc22_p ) ) );
+                        return (vector2 []) ( cs.ToArray( typeof( vector2 ) ) );
                     }
                 }
             }
@@ -1307,47 +1310,47 @@ namespace V.Core
             return p;
         }
 
-        public vc22_p Transform(double xt, vc22_p W, vc22_p h)
+        public vector2 transform(double xt, vector2 W, vector2 h)
         {
-            return new vc22_p( ( x * Math.Cos( xt ) - y * Math.Sin( xt ) + W.x ) * h.x,
+            return new vector2( ( x * Math.Cos( xt ) - y * Math.Sin( xt ) + W.x ) * h.x,
                                ( x * Math.Sin( xt ) + y * Math.Cos( xt ) + W.y ) * h.y );
         }
 
-        public vc22_p Transform(double xt, vc22_p W)
+        public vector2 transform(double xt, vector2 W)
         {
-            return new vc22_p( x * Math.Cos( xt ) - y * Math.Sin( xt ) + W.x,
+            return new vector2( x * Math.Cos( xt ) - y * Math.Sin( xt ) + W.x,
                                x * Math.Sin( xt ) + y * Math.Cos( xt ) + W.y );
         }
 
-        public vc22_p Rotate(double xt)
+        public vector2 transform(double xt)
         {
-            return new vc22_p( x * Math.Cos( xt ) - y * Math.Sin( xt ),
+            return new vector2( x * Math.Cos( xt ) - y * Math.Sin( xt ),
                                x * Math.Sin( xt ) + y * Math.Cos( xt ) );
         }
 
-        public static vc22_p [] Transform(vc22_p [] la, double xt, vc22_p W, vc22_p q)
+        public static vector2 [] transform(vector2 [] la, double xt, vector2 W, vector2 q)
         {
-            vc22_p [] r = new vc22_p[la.Length];
+            vector2 [] r = new vector2[la.Length];
 
             for (int n = 0; n < la.Length; n++ )
             {
-                r[n] = ( la[n] == null ) ? null : la[n].Transform( xt, W, q );
+                r[n] = ( la[n] == null ) ? null : la[n].transform( xt, W, q );
             }
 
             return r;
         }
 
-        public static vc22_p [] Transform(vc22_p [] la, double xt, vc22_p W)
+        public static vector2 [] transform(vector2 [] la, double xt, vector2 W)
         {
-            return ( vc22_p.Transform( la, xt, W, new vc22_p( 1.0f ) ) );
+            return ( vector2.transform( la, xt, W, new vector2( 1.0f ) ) );
         }
 
-        public static vc22_p [] Transform(vc22_p [] la, double xt)
+        public static vector2 [] transform(vector2 [] la, double xt)
         {
-            return ( vc22_p.Transform( la, xt, vc22_p.Zero, new vc22_p( 1.0f ) ) );
+            return ( vector2.transform( la, xt, vector2.empty, new vector2( 1.0f ) ) );
         }
 
-        public PointF ToPointF()
+        public PointF toPointF()
         {
             return new PointF( (float) ( x ), (float) ( y ) );
         }
@@ -1355,35 +1358,35 @@ namespace V.Core
         /// <summary>
         /// Negates y for a screen whose y axis points down.
         /// </summary>
-        public PointF ToPointFFlipped()
+        public PointF toPointFnegY()
         {
             return new PointF( (float) ( x ), (float) ( -y ) );
         }
 
-        public static PointF [] ToPointF(vc22_p [] p, int l, int n)
+        public static PointF [] toPointF(vector2 [] p, int l, int n)
         {
             PointF [] r = new PointF[n];
             int  a = 0;
 
             for (; n > 0; n-- )
             {
-                r[a++] = p[l++].ToPointF();
+                r[a++] = p[l++].toPointF();
             }
 
             return r;
         }
 
-        public static PointF [] ToPointF(vc22_p [] p)
+        public static PointF [] toPointF(vector2 [] p)
         {
-            return vc22_p.ToPointF( p, 0, p.Length );
+            return vector2.toPointF( p, 0, p.Length );
         }
 
         /// <summary>
         /// Sums the first n points and divides by i, which need not equal n.
         /// </summary>
-        public static vc22_p Mean(vc22_p [] l, double i, int n)
+        public static vector2 a(vector2 [] l, double i, int n)
         {
-            vc22_p r = vc22_p.Zero;
+            vector2 r = vector2.empty;
 
             for (int a = 0; a < n; a++ )
             {
@@ -1393,13 +1396,13 @@ namespace V.Core
             return r / i;
         }
 
-        public vc22_p Divide(double i)
+        public vector2 a(double i)
         {
             return this / i;
         }
 
 
-        public static double CrossSum(vc22_p [] t, vc22_p [] w, double h, int n)
+        public static double moment(vector2 [] t, vector2 [] w, double h, int n)
         {
             double r = 0.0f;
 
@@ -1412,7 +1415,7 @@ namespace V.Core
             return r / h;
         }
 
-        public double Cross(vc22_p s, double l)
+        public double moment(vector2 s, double l)
         {
             return ( ( s.y * x ) - ( s.x * y ) ) / l;
         }
@@ -1422,32 +1425,62 @@ namespace V.Core
         /// its sign kept, preferring v's direction when v is also too steep. The result is rotated
         /// back and normalized.
         /// </summary>
-        public vc22_p LimitSlope(double t, double e, vc22_p v)
+        public vector2 frictionCone(double t, double e, vector2 v)
         {
-            vc22_p r = this.Rotate( -t );
+            vector2 r = this.transform( -t );
 
             if ( ( r.y != 0.0f ) &&
                  ( e < Math.Abs( r.x / r.y ) ) )
             {
-                vc22_p s = v.Rotate( -t );
+                vector2 s = v.transform( -t );
 
                 if ( ( s.y !=  0.0f ) &&
                      ( e  <  Math.Abs( s.x / s.y ) ) )
                 {
-                    r = s * ( ( ( s & r ) < 0.0f ) ? -1.0f : 1.0f );
+                    r = s * ( ( ( s % r ) < 0.0f ) ? -1.0f : 1.0f );
                 }
 
                 r.x = ( ( r.y * e ) * ( ( r.x * r.y ) < 0.0f ? -1.0f : 1.0f ) );
             }
 
-            return r.Rotate( t ).Normalized();
+            return r.transform( t ).normalize();
+        }
+
+        /// <summary>
+        /// Dents a body outline (local coordinates, centre of gravity at zero) at a collision: the
+        /// points lying beyond the contact line cp1 cp2, away from the centre, and between cp1 and
+        /// cp2 are moved onto that line. origin, the impulse origin, stands for the centre when
+        /// the line passes through it. Returns a new outline.
+        /// </summary>
+        public static vector2 [] deform(vector2 [] body, vector2 origin, vector2 cp1, vector2 cp2)
+        {
+            vector2 [] r = new vector2[body.Length];
+            double     c = ( cp2 - cp1 ) ^ ( vector2.empty - cp1 );
+
+            if ( c == 0.0f )
+            {
+                c = -( ( cp2 - cp1 ) ^ ( origin - cp1 ) );
+            }
+
+            for (int n = 0; n < body.Length; n++ )
+            {
+                vector2 f;
+                double  t;
+
+                vector2.distancePointAxis( body[n], cp1, cp2, out f, out t );
+
+                r[n] = ( ( ( ( ( cp2 - cp1 ) ^ ( body[n] - cp1 ) ) * c ) < 0.0f ) && ( t >= 0.0f ) && ( t <= 1.0f ) )
+                    ? f : new vector2( body[n] );
+            }
+
+            return r;
         }
 
         private class AngleComparer : IComparer
         {
-            private vc22_p center = null;
+            private vector2 center = null;
 
-            public AngleComparer(vc22_p _p)
+            public AngleComparer(vector2 _p)
             {
                 center = _p;
             }
@@ -1461,11 +1494,11 @@ namespace V.Core
                 if ( a == b ) { return 0; }
 
 
-                vc22_p ra    = (vc22_p) a - center;
-                vc22_p rb    = (vc22_p) b - center;
+                vector2 ra    = (vector2) a - center;
+                vector2 rb    = (vector2) b - center;
 
-                double la = ra.Angle;
-                double lb = rb.Angle;
+                double la = ra.phi;
+                double lb = rb.phi;
 
                 if ( la == lb ) { return  0; }
                 if ( la  < lb ) { return -1; }
