@@ -537,7 +537,7 @@ namespace V.Core
 
                 for (int n = 1; n < v.Length; n++ )
                 {
-                    // Perp of (v[n-1] - v[n]) rotates the direction by 90 degrees, so a negative
+                    // normal of (v[n-1] - v[n]) rotates the direction by 90 degrees, so a negative
                     // ud puts the rim on the other side.
                     vector2 t = ( v[n - 1] - v[n] ).normalize().normal;
                     vector2 u = t * ud;
