@@ -139,7 +139,7 @@ namespace VDX3D {
 				this.CleanupEnvironment();
 
 				// System
-				this.Client.Dispose();
+				Client.Dispose();
 
 				if (components != null) {
 					components.Dispose();

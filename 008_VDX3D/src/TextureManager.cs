@@ -54,7 +54,7 @@ namespace VDX3D
 					// A name that exists as a path is used as given, otherwise it is resolved
 					// under the data root. The -1 arguments take size and mip count from the file.
 					m_textureHandle = TextureLoader.FromFile ( device,
-						(File.Exists(name) ? name : Path.Combine(Client.rootDataPath, name)),
+						(File.Exists(name) ? name : Client.GetPath(name)),
 						-1, -1, -1,
 						Usage.None, Format.Unknown, Pool.Managed,
 						Filter.Mirror | Filter.Triangle,

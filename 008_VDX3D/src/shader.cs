@@ -65,7 +65,7 @@ namespace VDX3D
 
 						// load the shader file into the effect handle
 						m_effectHandle = Microsoft.DirectX.Direct3D.Effect.FromFile(device,
-							Path.Combine(Client.rootDataPath, name), null, null, ShaderFlags.None, null, out errors);
+							Client.GetPath(name), null, null, ShaderFlags.None, null, out errors);
 						// Any non-empty compiler message counts as failure, even if an effect was
 						// returned. The throw lands in the catch below, which logs and returns
 						// false.

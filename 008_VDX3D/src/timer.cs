@@ -25,13 +25,11 @@ namespace VDX3D
 		private static double m_dBaseTime        = 0;
 		private static double m_dStopTime        = 0;
 	
-		[DllImport("kernel32")]
-		[SuppressUnmanagedCodeSecurityAttribute()]
-		private static extern bool QueryPerformanceFrequency(ref long PerformanceFrequency);
+		// The performance counter is read through Stopwatch, which uses it on Windows and also
+		// works under Mono, where kernel32 does not exist.
+		private static bool QueryPerformanceFrequency(ref long PerformanceFrequency) { PerformanceFrequency = System.Diagnostics.Stopwatch.Frequency; return true; }
 
-		[DllImport("kernel32")]
-		[SuppressUnmanagedCodeSecurityAttribute()]
-		private static extern bool QueryPerformanceCounter(ref long PerformanceCount);
+		private static bool QueryPerformanceCounter(ref long PerformanceCount) { PerformanceCount = System.Diagnostics.Stopwatch.GetTimestamp(); return true; }
 
 		[DllImport("winmm.dll")]
 		[SuppressUnmanagedCodeSecurityAttribute()]

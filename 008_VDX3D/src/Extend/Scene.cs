@@ -87,7 +87,7 @@ namespace VDX3D.Extend
 			set
 			{
 				if ( value != null )
-					Add ( Path.Combine ( Client.rootDataPath, value ) );
+					Add ( Client.GetPath ( value ) );
 			}
 			get
 			{

@@ -3,11 +3,7 @@ using System.Xml.Serialization;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 
-using TextureManager;
-using MeshManager;
-using MaterialManager;
-using ModelManager;
-using ShaderManager;
+using static VDX3D.MaterialManager;
 
 namespace VDX3D.Extend
 {
