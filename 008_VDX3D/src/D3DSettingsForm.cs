@@ -47,7 +47,7 @@ namespace VDX3D
 				Label label = new Label();
 				label.Text = labels[i];
 				label.Location = new Point(8, 11 + i * 28);
-				label.Size = new Size(104, 20);
+				label.Size = new Size(112, 20);
 				this.Controls.Add(label);
 			}
 
@@ -60,12 +60,12 @@ namespace VDX3D
 
 			this.m_rbWindowed = new RadioButton();
 			this.m_rbWindowed.Text = "Windowed";
-			this.m_rbWindowed.Location = new Point(112, 64);
+			this.m_rbWindowed.Location = new Point(120, 64);
 			this.m_rbWindowed.Size = new Size(100, 20);
 			this.m_rbWindowed.CheckedChanged += _Mode_Changed;
 			this.m_rbFullscreen = new RadioButton();
 			this.m_rbFullscreen.Text = "Fullscreen";
-			this.m_rbFullscreen.Location = new Point(216, 64);
+			this.m_rbFullscreen.Location = new Point(224, 64);
 			this.m_rbFullscreen.Size = new Size(100, 20);
 			this.Controls.Add(this.m_rbWindowed);
 			this.Controls.Add(this.m_rbFullscreen);
@@ -95,8 +95,8 @@ namespace VDX3D
 		{
 			ComboBox comboBox = new ComboBox();
 			comboBox.DropDownStyle = ComboBoxStyle.DropDownList;
-			comboBox.Location = new Point(112, 8 + row * 28);
-			comboBox.Size = new Size(224, 21);
+			comboBox.Location = new Point(120, 8 + row * 28);
+			comboBox.Size = new Size(216, 21);
 			this.Controls.Add(comboBox);
 			return comboBox;
 		}
