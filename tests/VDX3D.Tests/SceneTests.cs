@@ -73,7 +73,7 @@ namespace VDX3D.Tests
 			// every shader resolves, though written with backslashes and in another case
 			Assert.True(Client.InitDeviceObjects(m_device));
 			Assert.True(Client.RestoreDeviceObjects());
-			Assert.Equal(0, Client.scene.objects[0].objects.Count);
+			Assert.Empty(Client.scene.objects[0].objects);
 			Assert.NotNull(body.vertexBuffer);
 			Assert.NotNull(road.vertexBuffer);
 			Assert.Equal(2, Client.materialManager.m_materialSubsets.Count);
