@@ -6,7 +6,7 @@ using System.ComponentModel;
 using V.Core;
  using V.Core.UndoRedo;
 using V.Lang;
-using V.Forms.Teacher;
+using static V.Forms.Teacher;
 
 namespace V.Tools
 {
