@@ -265,6 +265,67 @@ namespace V.Tools.Tests
 			}
 		}
 
+		[Fact]
+		public void AnimationShowsACarAndARoadAndMovesTheCarAlongItsComputedMotion()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "vtools-data3d");
+			Directory.CreateDirectory(dir);
+			File.WriteAllText(Path.Combine(dir, "sceneempty.xml"), "<Scene/>");
+			File.WriteAllText(Path.Combine(dir, "wheel.xml"), "<Scene/>");
+			File.WriteAllText(Path.Combine(dir, "car.xml"), "<Scene><MeshList><Mesh><VertexList><Vertex id='0' x='0' y='0' z='0'/>" +
+				"<Vertex id='1' x='1' y='0' z='0'/><Vertex id='2' x='1' y='1' z='1'/></VertexList><FaceList><Face id='0' a='0' b='1' c='2'/></FaceList></Mesh></MeshList></Scene>");
+			VDX3D.Client.rootDataPath = dir;
+			Document document = m_dc.document;
+			V.Core.DB db = new V.Core.DB();
+			db.ReadXml(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "006_DradaTix", "data", "vehicles.xml"));
+			DrawCar car = new DrawCar((V.Core.DB.vehiclesRow)db.vehicles.Rows[0], document, 0, 0, Color.Red);
+			car.v0 = 36;
+			new DrawRoad(document, 0, 500);
+
+			Press(new Animation(m_dc));
+			// The window opens on its own thread; on the first run it asks for the device settings.
+			VDX3D.D3DAppForm form = null;
+			for (int i = 0; i < 600 && form == null; i++)
+			{
+				System.Threading.Thread.Sleep(100);
+				foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+				{
+					if (f is VDX3D.D3DSettingsForm) f.Invoke((Action)(() => f.AcceptButton.PerformClick()));
+					if (f is VDX3D.D3DAppForm && f.Visible) form = (VDX3D.D3DAppForm)f;
+				}
+			}
+			Assert.NotNull(form);
+			try
+			{
+				VDX3D.Extend.Scene scene = VDX3D.Client.scene;
+				VDX3D.Extend.Frame carScene = null;
+				VDX3D.Extend.Mesh road = null;
+				form.Invoke((Action)(() =>
+				{
+					carScene = scene.objects.OfType<VDX3D.Extend.Frame>().Single(f => f.deformInfo != null && Math.Abs(f.deformInfo.length - car.length) < 0.001);
+					road = scene.objects.OfType<VDX3D.Extend.Mesh>().First();
+				}));
+				VDX3D.Extend.Mesh body = Assert.IsType<VDX3D.Extend.Mesh>(Assert.Single(carScene.objects));
+				Assert.NotEmpty(road.vertices);
+				Func<double, Microsoft.DirectX.Matrix> at = t =>
+				{
+					Microsoft.DirectX.Matrix m = Microsoft.DirectX.Matrix.Identity;
+					form.Invoke((Action)(() => { form.time = t; m = body.offsetMatrix * body.transform; }));
+					return m;
+				};
+				Microsoft.DirectX.Matrix m0 = at(0), m1 = at(document.GetTimeFromKey(100, 0.0));
+				vector2 moved = car.dynaKey(100).cog - car.dynaKey(0).cog;
+				Assert.True(moved.x > 5);
+				Assert.Equal(moved.x, m1.M41 - m0.M41, 2);
+				Assert.Equal(-moved.y, m1.M42 - m0.M42, 2);
+			}
+			finally
+			{
+				form.Invoke((Action)form.Close);
+				Directory.Delete(dir, true);
+			}
+		}
+
 		/// <summary>Answers an open file dialog with path.</summary>
 		protected static void OpenFile(Form dialog, string path)
 		{
