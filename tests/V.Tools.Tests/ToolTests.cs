@@ -202,6 +202,62 @@ namespace V.Tools.Tests
 			PointF after = m_dc.ToDocument(350, 260);
 			Assert.Equal(before.X, after.X, 2);
 			Assert.Equal(before.Y, after.Y, 2);
+
+			// the dragged window fills the width of the control
+			Use(new ZoomWindow(m_dc));
+			PointF[] corners = { m_dc.ToDocument(100, 100), m_dc.ToDocument(300, 200) };
+			m_dc.Drag(100, 100, 300, 200);
+			m_dc.renderer.transform.TransformPoints(corners);
+			Assert.Equal(0, corners[0].X, 1);
+			Assert.Equal(0, corners[0].Y, 1);
+			Assert.Equal(m_dc.ClientSize.Width, corners[1].X, 1);
+
+			// the drawing's frame is shown from the top-left corner
+			Use(new CreatePoint(m_dc));
+			m_dc.Click(200, 150);
+			Press(new ZoomExtents(m_dc));
+			RectangleF frame = m_dc.document.frame;
+			PointF[] origin = { frame.Location };
+			m_dc.renderer.transform.TransformPoints(origin);
+			Assert.Equal(0, origin[0].X, 1);
+			Assert.Equal(0, origin[0].Y, 1);
+		}
+
+		[Fact]
+		public void MeasureLineAxesAndClipArtAddTheirObjects()
+		{
+			Use(new MeasureLine(m_dc));
+			m_dc.Drag(100, 100, 250, 180);
+			DrawMeasureLine line = Assert.Single(Objects<DrawMeasureLine>());
+			Assert.Equal(m_dc.ToDocument(100, 100), line.GetHandlePosition(1));
+			Assert.Equal(m_dc.ToDocument(250, 180), line.GetHandlePosition(2));
+
+			Use(new Axes(m_dc));
+			m_dc.Click(400, 300);
+			Assert.Single(Objects<DrawAxes>());
+
+			string image = Path.Combine(Path.GetTempPath(), "vtools-clipart.png");
+			new Bitmap(8, 8).Save(image, System.Drawing.Imaging.ImageFormat.Png);
+			try
+			{
+				Use(new ClipArt(m_dc));
+				Answering(dialog => OpenFile(dialog, image), () => m_dc.Click(500, 100));
+				Assert.Single(Objects<DrawBitmap>());
+			}
+			finally
+			{
+				File.Delete(image);
+			}
+		}
+
+		[Fact]
+		public void ZeroPointSetsTheZeroPointWhereReleased()
+		{
+			Use(new ZeroPoint(m_dc));
+			m_dc.Drag(100, 100, 220, 140);
+			PointF p = m_dc.ToDocument(220, 140);
+			Assert.Equal(p.X / 100.0, m_dc.document.vbm.x, 6);
+			Assert.Equal(-p.Y / 100.0, m_dc.document.vbm.y, 6);
 		}
 
 		[Fact]
