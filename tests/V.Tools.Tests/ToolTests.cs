@@ -321,8 +321,11 @@ namespace V.Tools.Tests
 			}
 		}
 
-		[Fact]
-		public void AnimationShowsACarAndARoadAndMovesTheCarAlongItsComputedMotion()
+		/// <summary>
+		/// Presses Animation as the toolbar does and runs check on the 3-D window's thread once
+		/// the window shows the scene; the window asks for the device settings on its first run.
+		/// </summary>
+		protected void Animate(Action<VDX3D.D3DAppForm> check)
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "vtools-data3d");
 			Directory.CreateDirectory(dir);
@@ -331,15 +334,8 @@ namespace V.Tools.Tests
 			File.WriteAllText(Path.Combine(dir, "car.xml"), "<Scene><MeshList><Mesh><VertexList><Vertex id='0' x='0' y='0' z='0'/>" +
 				"<Vertex id='1' x='1' y='0' z='0'/><Vertex id='2' x='1' y='1' z='1'/></VertexList><FaceList><Face id='0' a='0' b='1' c='2'/></FaceList></Mesh></MeshList></Scene>");
 			VDX3D.Client.rootDataPath = dir;
-			Document document = m_dc.document;
-			V.Core.DB db = new V.Core.DB();
-			db.ReadXml(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "006_DradaTix", "data", "vehicles.xml"));
-			DrawCar car = new DrawCar((V.Core.DB.vehiclesRow)db.vehicles.Rows[0], document, 0, 0, Color.Red);
-			car.v0 = 36;
-			new DrawRoad(document, 0, 500);
 
 			Press(new Animation(m_dc));
-			// The window opens on its own thread; on the first run it asks for the device settings.
 			VDX3D.D3DAppForm form = null;
 			for (int i = 0; i < 600 && form == null; i++)
 			{
@@ -351,35 +347,74 @@ namespace V.Tools.Tests
 				}
 			}
 			Assert.NotNull(form);
+			Exception error = null;
 			try
 			{
-				VDX3D.Extend.Scene scene = VDX3D.Client.scene;
-				VDX3D.Extend.Frame carScene = null;
-				VDX3D.Extend.Mesh road = null;
-				form.Invoke((Action)(() =>
-				{
-					carScene = scene.objects.OfType<VDX3D.Extend.Frame>().Single(f => f.deformInfo != null && Math.Abs(f.deformInfo.length - car.length) < 0.001);
-					road = scene.objects.OfType<VDX3D.Extend.Mesh>().First();
-				}));
-				VDX3D.Extend.Mesh body = Assert.IsType<VDX3D.Extend.Mesh>(Assert.Single(carScene.objects));
-				Assert.NotEmpty(road.vertices);
-				Func<double, Microsoft.DirectX.Matrix> at = t =>
-				{
-					Microsoft.DirectX.Matrix m = Microsoft.DirectX.Matrix.Identity;
-					form.Invoke((Action)(() => { form.time = t; m = body.offsetMatrix * body.transform; }));
-					return m;
-				};
-				Microsoft.DirectX.Matrix m0 = at(0), m1 = at(document.GetTimeFromKey(100, 0.0));
-				vector2 moved = car.dynaKey(100).cog - car.dynaKey(0).cog;
-				Assert.True(moved.x > 5);
-				Assert.Equal(moved.x, m1.M41 - m0.M41, 2);
-				Assert.Equal(-moved.y, m1.M42 - m0.M42, 2);
+				form.Invoke((Action)(() => { try { check(form); } catch (Exception e) { error = e; } }));
 			}
 			finally
 			{
 				form.Invoke((Action)form.Close);
 				Directory.Delete(dir, true);
 			}
+			if (error != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
+		}
+
+		[Fact]
+		public void AnimationShowsACarAndARoadAndMovesTheCarAlongItsComputedMotion()
+		{
+			Document document = m_dc.document;
+			V.Core.DB db = new V.Core.DB();
+			db.ReadXml(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "006_DradaTix", "data", "vehicles.xml"));
+			DrawCar car = new DrawCar((V.Core.DB.vehiclesRow)db.vehicles.Rows[0], document, 0, 0, Color.Red);
+			car.v0 = 36;
+			new DrawRoad(document, 0, 500);
+
+			Animate(form =>
+			{
+				VDX3D.Extend.Scene scene = VDX3D.Client.scene;
+				VDX3D.Extend.Frame carScene = scene.objects.OfType<VDX3D.Extend.Frame>().Single(f => f.deformInfo != null && Math.Abs(f.deformInfo.length - car.length) < 0.001);
+				VDX3D.Extend.Mesh body = Assert.IsType<VDX3D.Extend.Mesh>(Assert.Single(carScene.objects));
+				Assert.NotEmpty(scene.objects.OfType<VDX3D.Extend.Mesh>().First().vertices);
+
+				form.time = 0;
+				Microsoft.DirectX.Matrix m0 = body.offsetMatrix * body.transform;
+				form.time = document.GetTimeFromKey(100, 0.0);
+				Microsoft.DirectX.Matrix m1 = body.offsetMatrix * body.transform;
+				vector2 moved = car.dynaKey(100).cog - car.dynaKey(0).cog;
+				Assert.True(moved.x > 5);
+				Assert.Equal(moved.x, m1.M41 - m0.M41, 2);
+				Assert.Equal(-moved.y, m1.M42 - m0.M42, 2);
+			});
+		}
+
+		[Fact]
+		public void AnimationCutsAnAreaToItsOutlineAndLeavesOutAnAreaLaidOverIt()
+		{
+			// an L of 3 square metres, and half a metre square of another colour on it
+			vector2[] l = { new vector2(0, 0), new vector2(200, 0), new vector2(200, 100), new vector2(100, 100), new vector2(100, 200), new vector2(0, 200) };
+			new DrawPoly(m_dc.document, l, true).color = Color.Green;
+			new DrawPoly(m_dc.document, new[] { new vector2(25, 25), new vector2(75, 25), new vector2(75, 75), new vector2(25, 75) }, true).color = Color.Blue;
+
+			Animate(form =>
+			{
+				VDX3D.Extend.Mesh[] meshes = VDX3D.Client.scene.objects.OfType<VDX3D.Extend.Mesh>().ToArray();
+				Assert.Equal(2, meshes.Length);
+				Assert.Equal(3 - 0.25, Area(meshes[0]), 4);
+				Assert.Equal(0.25, Area(meshes[1]), 4);
+			});
+		}
+
+		/// <summary>The area its triangles cover, counting overlaps twice.</summary>
+		protected static double Area(VDX3D.Extend.Mesh mesh)
+		{
+			double area = 0;
+			for (int i = 0; i < mesh.indices.Length; i += 3)
+			{
+				Microsoft.DirectX.Vector3[] p = mesh.indices.Skip(i).Take(3).Select(k => ((VDX3D.Extend.Mesh.VertexFormat.Position)mesh.vertices.GetValue(k)).position).ToArray();
+				area += Math.Abs((p[1].X - p[0].X) * (p[2].Y - p[0].Y) - (p[1].Y - p[0].Y) * (p[2].X - p[0].X)) / 2;
+			}
+			return area;
 		}
 
 		/// <summary>Answers an open file dialog with path.</summary>
