@@ -157,6 +157,26 @@ namespace V.Tools.Tests
 		}
 
 		[Fact]
+		public void CreatePolygonByPathAddsALineAlongAPathAtTheChosenDistance()
+		{
+			Use(new CreatePolygon(m_dc));
+			m_dc.Click(100, 100);
+			m_dc.Click(400, 100, MouseButtons.Right);
+			Use(new CreatePolygonByPath(m_dc));
+			// pick the path, then the distance, then cut where the new line starts
+			m_dc.Click(250, 100);
+			m_dc.Click(250, 160);
+			m_dc.Click(150, 160, MouseButtons.Right);
+
+			vector2[] path = Assert.Single(Objects<DrawPoly>().Skip(1)).GetPath(0);
+			PointF start = m_dc.ToDocument(150, 160), end = m_dc.ToDocument(400, 160);
+			// the outline of the line, drawn with its width around the new path
+			Assert.Equal(start.Y, path.Average(v => v.y), 2);
+			Assert.Equal(start.X, path.Min(v => v.x), 2);
+			Assert.Equal(end.X, path.Max(v => v.x), 2);
+		}
+
+		[Fact]
 		public void CreatePointAddsAPointWhereClicked()
 		{
 			Use(new CreatePoint(m_dc));
@@ -276,7 +296,7 @@ namespace V.Tools.Tests
 		}
 
 		[Fact]
-		public void FileSaveThenFileOpenRoundTripsTheDocument()
+		public void FileSaveFileNewAndFileOpenRoundTripTheDocument()
 		{
 			string path = Path.Combine(Path.GetTempPath(), "vtools-roundtrip.xml");
 			File.WriteAllText(path, string.Empty);
@@ -289,6 +309,8 @@ namespace V.Tools.Tests
 				m_dc.document.path = path;
 				Press(new FileSave(m_dc));
 				Assert.True(m_dc.document.saved);
+				Press(new FileNew(m_dc));
+				Assert.Empty(Objects<DrawPoly>());
 
 				FileOpen.Open(m_dc, path);
 				Assert.Equal(path, m_dc.document.path);
