@@ -187,6 +187,30 @@ namespace V.Tools.Tests
 			Assert.Equal(expected, point.GetHandlePosition(0));
 		}
 
+		/// <summary>A car of the program's vehicle list at (x, y) m, as a drop on DocumentControl makes it.</summary>
+		protected DrawCar NewCar(double x, double y)
+		{
+			V.Core.DB db = new V.Core.DB();
+			db.ReadXml(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "006_DradaTix", "data", "vehicles.xml"));
+			return new DrawCar((V.Core.DB.vehiclesRow)db.vehicles.Rows[0], m_dc.document, x, y, Color.Red);
+		}
+
+		[Fact]
+		public void SelectPicksACarAndDragsItToANewStart()
+		{
+			// drawing units are cm with y up
+			PointF p = m_dc.ToDocument(320, 240);
+			DrawCar car = NewCar(p.X / 100, -p.Y / 100);
+			Use(new Select(m_dc));
+			m_dc.Click(320, 240);
+			Assert.Same(car, Assert.Single(m_dc.document.selection));
+
+			m_dc.Drag(320, 240, 380, 240);
+			PointF q = m_dc.ToDocument(380, 240);
+			Assert.Equal(q.X / 100, car.dynaKey(0).cog.x, 3);
+			Assert.Equal(-q.Y / 100, car.dynaKey(0).cog.y, 3);
+		}
+
 		[Fact]
 		public void SelectThenDeleteRemovesTheObjectAndUndoRedoFollow()
 		{
@@ -386,9 +410,7 @@ namespace V.Tools.Tests
 		public void AnimationShowsACarAndARoadAndMovesTheCarAlongItsComputedMotion()
 		{
 			Document document = m_dc.document;
-			V.Core.DB db = new V.Core.DB();
-			db.ReadXml(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "006_DradaTix", "data", "vehicles.xml"));
-			DrawCar car = new DrawCar((V.Core.DB.vehiclesRow)db.vehicles.Rows[0], document, 0, 0, Color.Red);
+			DrawCar car = NewCar(0, 0);
 			car.v0 = 36;
 			new DrawRoad(document, 0, 500);
 
