@@ -93,8 +93,19 @@ public class VHelpers2D
 					// outside the first edge, the part inside it and outside the second, and the
 					// part inside both and outside the third.
 					ArrayList rest = new ArrayList();
+					RectangleF earFrame = Boundary(ear);
 					foreach (vector2[] piece in pieces)
 					{
+						// A piece the ear does not overlap stays whole rather than being split
+						// along the ear's edges.
+						vector2[] common = Boundary(piece).IntersectsWith(earFrame) ? piece : new vector2[0];
+						for (int i = 0; i < 3 && common.Length > 2; i++)
+							common = ClipHalf(common, ear[i], ear[(i + 1) % 3], true);
+						if (Area(common) <= epsilon)
+						{
+							rest.Add(piece);
+							continue;
+						}
 						vector2[] inside = piece;
 						for (int i = 0; i < 3 && inside.Length > 2; i++)
 						{
@@ -159,6 +170,17 @@ public class VHelpers2D
 			}
 		}
 		return (vector2[])result.ToArray(typeof(vector2));
+	}
+
+	/// <summary>
+	/// Twice the area of a convex polygon.
+	/// </summary>
+	protected static double Area(vector2[] p)
+	{
+		double area = 0;
+		for (int i = 1; i < p.Length - 1; i++)
+			area += Math.Abs(Cross(p[0], p[i], p[i + 1]));
+		return area;
 	}
 
 	/// <summary>
