@@ -305,6 +305,24 @@ namespace V.Tools.Tests
 		}
 
 		[Fact]
+		public void RasterAndStartPosTakeEffectAsOneUndoableStepEach()
+		{
+			bool grid = Theme.themeGlobal.drawGrid;
+			Press(new Raster(m_dc));
+			Assert.Equal(!grid, Theme.themeGlobal.drawGrid);
+
+			m_dc.document.selectedKey = 50;
+			Press(new StartPos(m_dc));
+			Assert.Equal(50, m_dc.document.startKey);
+
+			Undo undo = new Undo(m_dc);
+			Press(undo);
+			Assert.Equal(0, m_dc.document.startKey);
+			Press(undo);
+			Assert.Equal(grid, Theme.themeGlobal.drawGrid);
+		}
+
+		[Fact]
 		public void MeasureReportsTheDistanceDragged()
 		{
 			Measure measure = Use(new Measure(m_dc));
