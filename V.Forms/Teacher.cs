@@ -152,6 +152,7 @@ namespace V.Forms
 		private object m_lock = new object();
 		private int m_recordStart = 0;
 		private Timer m_timer = null;
+		private XmlNodeList m_actions = null;
 		private int m_next = 0;
 		private double m_clock = 0.0;
 		private int m_lastTick = 0;
@@ -209,6 +210,7 @@ namespace V.Forms
 					}
 					m_playerActive = true;
 					OnChangeState();
+					m_actions = m_script.DocumentElement.SelectNodes("action");
 					m_next = 0;
 					m_clock = 0.0;
 					m_lastTick = Environment.TickCount;
@@ -824,10 +826,9 @@ namespace V.Forms
 				int now = Environment.TickCount;
 				m_clock += (double)(now - m_lastTick) / Math.Max(1, m_playerSpeed);
 				m_lastTick = now;
-				XmlNodeList actions = m_script != null ? m_script.DocumentElement.SelectNodes("action") : null;
-				while (m_playerActive && actions != null && m_next < actions.Count)
+				while (m_playerActive && m_next < m_actions.Count)
 				{
-					XmlElement action = (XmlElement)actions[m_next];
+					XmlElement action = (XmlElement)m_actions[m_next];
 					double time = action.HasAttribute("time") ? XmlConvert.ToDouble(action.GetAttribute("time")) : 0.0;
 					if (time > m_clock)
 						return;
