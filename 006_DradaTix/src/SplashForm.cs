@@ -7,13 +7,13 @@ using System.Windows.Forms;
 using V.Core;
 
 namespace DradaTix {
-	public class vc22_b : Form {	
+	public class SplashForm : Form {	
 		private System.ComponentModel.IContainer components = null;
 		private Label m_label = null;
 		private Timer m_timer = null;
 		private Bitmap m_image = (Bitmap) Image.FromStream(Assembly.GetExecutingAssembly().GetManifestResourceStream("DradaTix.Images.Demo.png"));
 
-		public vc22_b() {
+		public SplashForm() {
 			InitializeComponent();
 			Opacity = 0;
 		}
@@ -27,7 +27,7 @@ namespace DradaTix {
 
 		private void InitializeComponent() {
 			components = new System.ComponentModel.Container();
-			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(vc22_b));
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(SplashForm));
 			m_timer = new Timer(components);
 			m_label = new Label();
 			SuspendLayout();
@@ -66,9 +66,9 @@ namespace DradaTix {
 			ResumeLayout(false);
 		}
 
-		public void Show0() {
+		public new void Show() {
 			m_label.Hide();
-			Show();
+			base.Show();
 			// About 100 steps of 0.01; Update repaints each one since this loop pumps no messages,
 			// so timer ticks wait until it ends.
 			while((Opacity+=0.01)<1) {
@@ -91,7 +91,7 @@ namespace DradaTix {
 
 		private void OnPaint(object sender, PaintEventArgs e) {
 			try {
-				if(!vc22_ab.e()) {
+				if(!VCLinfo.valid) {
                 	e.Graphics.DrawImageUnscaled(m_image, 0, Height-m_image.Height); 
 				}
 			} catch(Exception ex) {
