@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using V.Core;
+using V.Lang;
 using Xunit;
 
 namespace DradaTix.Tests
@@ -33,7 +34,7 @@ namespace DradaTix.Tests
 		{
 			// as Main does it, short of the language dialog and the help menu it pops up
 			Thread.CurrentThread.CurrentCulture = new CultureInfo("", false);
-			V.Lang.Language.languageGlobal.path = "english";
+			Language.languageGlobal.path = "english";
 			string config = Path.Combine(Application.StartupPath, "config.xml");
 			bool hadConfig = File.Exists(config);
 
@@ -88,6 +89,31 @@ namespace DradaTix.Tests
 			Assert.True(File.Exists(config));
 			Assert.Contains("<Language>english</Language>", File.ReadAllText(config));
 			if (!hadConfig) File.Delete(config);
+		}
+
+		[Fact]
+		public void LanguageDialogOffersTheLanguagesUnderLangAndOkSetsTheChosenOne()
+		{
+			string dir = Path.Combine(Language.folder, "testlang");
+			Directory.CreateDirectory(dir);
+			try
+			{
+				using (LangForm langForm = new LangForm())
+				{
+					langForm.Show();
+					ListBox list = langForm.Controls.OfType<ListBox>().Single();
+					Assert.Equal("english", list.SelectedItem);
+					list.SelectedItem = "testlang";
+					((IButtonControl)langForm.AcceptButton).PerformClick();
+					Assert.Equal(DialogResult.OK, langForm.DialogResult);
+					Assert.Equal("testlang", Language.languageGlobal.path);
+				}
+			}
+			finally
+			{
+				Language.languageGlobal.path = "english";
+				Directory.Delete(dir);
+			}
 		}
 	}
 }
