@@ -6,6 +6,8 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml;
+using System.Xml.Xsl;
 using V.Core;
 using V.Lang;
 using Xunit;
@@ -114,6 +116,30 @@ namespace DradaTix.Tests
 				Language.languageGlobal.path = "english";
 				Directory.Delete(dir);
 			}
+		}
+
+		[Fact]
+		public void ReportStylesheetBesideTheProgramTurnsTheProtocolIntoTables()
+		{
+			// the path and the call are Report's; its XML as Report.BuildXml writes it for a car
+			XslCompiledTransform xslTrans = new XslCompiledTransform();
+			xslTrans.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Language.languageGlobal.GetPath("report", @"lang/english/report.xslt")));
+			XmlDocument xmlDoc = new XmlDocument();
+			xmlDoc.LoadXml("<Protocol license='demoversion' friction='0.800'><DynaObject number='1' name='car 1' mass='1323.950' driver='' numaxles='2'>" +
+				"<WheelBase id1='1' id2='2' value='2.540'/><TrackAxle id='1' value='1.470'/><TrackAxle id='2' value='1.470'/>" +
+				"<MaxS id='1' side='left' value='5.000'/><MaxS id='1' side='right' value='6.000'/><MaxS id='2' side='left' value='7.000'/><MaxS id='2' side='right' value='8.000'/>" +
+				"<Column id='1'/><Column id='2'/><Sequence t='0.000' type='brake' a='7.000'><Phi value='1.500'/><Phi value='0.000'/></Sequence></DynaObject>" +
+				"<Collision order='1' name1='car 1' name2='wall' t='0.250'/></Protocol>");
+			StringWriter html = new StringWriter();
+			xslTrans.Transform(xmlDoc.CreateNavigator(), new XmlTextWriter(html));
+
+			Assert.Contains("<td>demoversion</td>", html.ToString());
+			Assert.Contains("<td>1323.950</td>", html.ToString());
+			// one row per axle: track, wheel base to the next axle, then slip angles left and right
+			Assert.Contains("<tr><td>1</td><td>1.470</td><td>2.540</td><td>5.000</td><td>6.000</td></tr>", html.ToString());
+			Assert.Contains("<td>7.000</td><td>8.000</td></tr>", html.ToString());
+			Assert.Contains("<td>1.500</td><td>0.000</td>", html.ToString());
+			Assert.Contains("<td>car 1 / wall</td>", html.ToString());
 		}
 	}
 }
