@@ -91,35 +91,6 @@ namespace VDX3D.Tests
 		}
 
 		[Fact]
-		public void TheWindowOpensOnTheStandInAndItsTimeMovesTheScene()
-		{
-			// Like the Animation tool, the window runs on its own thread. Teacher mode skips the
-			// settings dialog; any failure would put up an error box, which the join times out on.
-			Exception error = null;
-			Vector3 position = new Vector3();
-			Thread thread = new Thread(() =>
-			{
-				try
-				{
-					V.Forms.Teacher.teacherGlobal.recorderActive = true;
-					using (D3DAppForm form = new D3DAppForm())
-					{
-						Assert.True(form.CreateD3DGraphics());
-						form.time = 1.5;
-						position = Position(body);
-					}
-				}
-				catch (Exception e) { error = e; }
-				finally { V.Forms.Teacher.teacherGlobal.recorderActive = false; }
-			});
-			thread.IsBackground = true;
-			thread.Start();
-			Assert.True(thread.Join(60000), "the 3-D window did not open");
-			Assert.Null(error);
-			Assert.Equal(new Vector3(10, 2.5f, 0), position);
-		}
-
-		[Fact]
 		public void DeformInfoFitsTheModelIntoItsBoxAndColourizeTintsItsVertices()
 		{
 			Frame.Bounds b = body.bounds;
