@@ -116,9 +116,9 @@ namespace V.Tools
                         return;
                     path = openFileDialog.FileName;
                 }
-                // The path is lowercased and stripped of the root folder prefix before being
-                // passed to the tutorial.
-                Forms.Teacher.teacherGlobal.OnFormOpenProject(documentControl.TopLevelControl, path.ToLower().Replace(Config.configGlobal.rootPath.ToLower() + Path.DirectorySeparatorChar, ""));
+                // The path is stripped of the root folder prefix before being passed to the
+                // tutorial.
+                Forms.Teacher.teacherGlobal.OnFormOpenProject(documentControl.TopLevelControl, path.Replace(Config.configGlobal.rootPath + Path.DirectorySeparatorChar, ""));
                 // Undo history is cleared because earlier steps refer to the document about to be
                 // discarded.
                 UndoRedo.Hold.holdGlobal.Dispose();

@@ -146,9 +146,9 @@ public class Config
 	[XmlElement("MySolutionsPath")]
 	public string XMLmySolutionsPath
 	{set {mySolutionsPath = File.Exists(value) ? value : Path.Combine(Application.StartupPath, value);}
-	// The path is lowercased and the startup prefix is removed, so it is saved relative when it
-	// lies under the startup folder.
-	get {return mySolutionsPath.ToLower()
-        .Replace(Application.StartupPath.ToLower() + Path.DirectorySeparatorChar, "");}}
+	// The startup prefix is removed, so it is saved relative when it lies under the startup
+	// folder; the case is kept, so the path resolves on a case-sensitive file system.
+	get {return mySolutionsPath
+        .Replace(Application.StartupPath + Path.DirectorySeparatorChar, "");}}
 }
 }

@@ -684,7 +684,7 @@ namespace V.Core
     #region internal member functions
 
     /// <summary>
-    /// With extract, strips the lowercased root path prefix for storage. Otherwise, a path that
+    /// With extract, strips the root path prefix for storage. Otherwise, a path that
     /// does not exist as given is resolved against the root path.
     /// </summary>
     public static string BuildPath(string path, bool extract)
@@ -693,7 +693,7 @@ namespace V.Core
       {
         if (path != null)
           if (extract)
-            return path.ToLower().Replace(Config.configGlobal.rootPath.ToLower() + System.IO.Path.DirectorySeparatorChar, string.Empty);
+            return path.Replace(Config.configGlobal.rootPath + System.IO.Path.DirectorySeparatorChar, string.Empty);
           else
             return System.IO.File.Exists(path) ? path : System.IO.Path.Combine(Config.configGlobal.rootPath, path);
       }
