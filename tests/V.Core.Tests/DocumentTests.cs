@@ -150,6 +150,11 @@ namespace V.Core.Tests
 			DrawCar car = NewCar(document, 3, 4);
 			car.v0 = 20;
 			DrawPoint point = new DrawPoint(document, 150, -250);
+			// the stored image path keeps its case, so it still resolves on a case-sensitive disk
+			string image = Path.Combine(Path.GetTempPath(), "Shapes Test", "Stop.png");
+			Directory.CreateDirectory(Path.GetDirectoryName(image));
+			using (Bitmap b = new Bitmap(40, 20)) b.Save(image, System.Drawing.Imaging.ImageFormat.Png);
+			DrawBitmap bitmap = new DrawBitmap(document, 0, 0, image);
 
 			StringBuilder xml = new StringBuilder();
 			XmlSerializer serializer = new XmlSerializer(typeof(Document), Document.types);
@@ -159,14 +164,17 @@ namespace V.Core.Tests
 			read.PostDeserialize();
 
 			Assert.Equal(1, read.dynaObjects.Count);
-			Assert.Equal(1, read.drawObjects.Count);
+			Assert.Equal(2, read.drawObjects.Count);
 			DrawCar readCar = Assert.IsType<DrawCar>(read.dynaObjects[0]);
 			Assert.Equal(car.name, readCar.name);
 			Assert.Equal(car.mass, readCar.mass);
 			Assert.Equal(20, readCar.v0, 6);
 			Assert.Equal(3, readCar.dynaKey(0).cog.x, 6);
 			Assert.Equal(4, readCar.dynaKey(0).cog.y, 6);
-			Assert.Equal(point.frame, Assert.IsType<DrawPoint>(read.drawObjects[0]).frame);
+			Assert.Equal(point.frame, Assert.IsType<DrawPoint>(read.drawObjects[1]).frame);
+			DrawBitmap readBitmap = Assert.IsType<DrawBitmap>(read.drawObjects[0]);
+			Assert.Equal(image, readBitmap.fileName);
+			Assert.Equal(bitmap.frame, readBitmap.frame);
 		}
 	}
 }
