@@ -130,7 +130,7 @@ namespace V.Core.Utils
                 using (Brush brush = new SolidBrush(args.ForeColor))
                 {
                     // The key is "st_" plus the enum name, and the enum name is the fallback text.
-                    args.Graphics.DrawString(V.Lang.vc22_b.a().a("st_" + sus.ToString(), sus.ToString()), args.Font, brush, (RectangleF)bounds3);
+                    args.Graphics.DrawString(Language.languageGlobal.GetExpresion("st_" + sus.ToString(), sus.ToString()), args.Font, brush, (RectangleF)bounds3);
                 }
             }
             catch (Exception e)
