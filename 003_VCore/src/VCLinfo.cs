@@ -56,8 +56,9 @@ namespace V.Core
 				catch(Exception ex) { Console.Error.WriteLine(ex); }
 				// Revision comes before Build. For version 1.2 build 4 revision 3 and serial
 				// 305441741 this gives "1234-305441741". If the serial is 0, the system
-				// directory's creation ticks are used instead.
-				return String.Format("{0}{1}{2}{3}-{4}",v.Major,v.Minor,v.Revision,v.Build,vVolumeSerialNumber!=0?vVolumeSerialNumber:Directory.GetCreationTimeUtc(Environment.SystemDirectory).Ticks);
+				// directory's creation ticks are used instead (the file system root's where there is
+				// no system directory).
+				return String.Format("{0}{1}{2}{3}-{4}",v.Major,v.Minor,v.Revision,v.Build,vVolumeSerialNumber!=0?vVolumeSerialNumber:Directory.GetCreationTimeUtc(Environment.SystemDirectory.Length > 0 ? Environment.SystemDirectory : "/").Ticks);
 			}
 		}
 		public static string signature { get { return s_signature; } set { s_signature = value; } }

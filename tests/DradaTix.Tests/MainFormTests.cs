@@ -40,10 +40,23 @@ namespace DradaTix.Tests
 			string config = Path.Combine(Application.StartupPath, "config.xml");
 			bool hadConfig = File.Exists(config);
 
+			// without a licence the registration dialog comes up at the end of the start; cancel it
+			RegisterForm registerForm = null;
+			System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer();
+			answer.Interval = 200;
+			answer.Tick += (s, e) =>
+			{
+				registerForm = Application.OpenForms.OfType<RegisterForm>().FirstOrDefault();
+				if (registerForm != null) registerForm.Close();
+			};
+			answer.Start();
 			using (SplashForm splashForm = new SplashForm())
 			{
 				splashForm.Show();
 				MainForm form = new MainForm();
+				answer.Stop();
+				Assert.NotNull(registerForm);
+				Assert.False(VCLinfo.valid);
 				try
 				{
 					Assert.True(form.Visible);
