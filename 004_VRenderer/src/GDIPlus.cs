@@ -539,10 +539,7 @@ namespace V.Renderer
                                 // never draws outside the area already being painted.
                                 clipRegion.Intersect(oldclip);
                                 m_gc.Clip = clipRegion;
-                                // GDI+ takes three points for a parallelogram: upper left, upper
-                                // right and lower left. The fourth corner follows from these, so
-                                // plgpts[2] is not used.
-                                m_gc.DrawImage(image, new PointF[]{ plgpts[0], plgpts[1], plgpts[3]});
+                                DrawParallelogram(image, plgpts);
                                 m_gc.Clip = oldclip;
                             }
                         }
@@ -556,12 +553,33 @@ namespace V.Renderer
                 }
                 else
                 {
-                    m_gc.DrawImage(image, new PointF[]{ plgpts[0], plgpts[1], plgpts[3]});
+                    DrawParallelogram(image, plgpts);
                 }
             }
             catch (Exception) { }
         }
 
+
+        /**
+         * GDI+ takes three points for a parallelogram: upper left, upper right and lower left;
+         * plgpts[2] follows from these and is not used. libgdiplus ignores the transform for
+         * an image drawn to three points, so they are mapped here and drawn untransformed.
+         */
+        private void DrawParallelogram(Image image, PointF[] plgpts)
+        {
+            PointF[] pts = new PointF[]{ plgpts[0], plgpts[1], plgpts[3]};
+            Matrix transform = m_gc.Transform;
+            transform.TransformPoints(pts);
+            m_gc.ResetTransform();
+            try
+            {
+                m_gc.DrawImage(image, pts);
+            }
+            finally
+            {
+                m_gc.Transform = transform;
+            }
+        }
 
         /**
          * Drawing Beziers
