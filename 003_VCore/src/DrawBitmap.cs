@@ -648,12 +648,12 @@ namespace V.Core
       // The band between the line and its 60-unit offset counts as handle 4.
       if (vector2.testPointIn(p, x))
         return 4;
-      if (h == -1)
+      if (h == 0)
       {
         RectangleF f = this.frame;
         vector2 o = new vector2(pt.X - f.X - f.Width / 2, pt.Y - f.Y - f.Height / 2);
-        // Outside the frame's inscribed circle, the nearest image corner in local space is chosen
-        // as the rotation handle.
+        // A body hit outside the frame's inscribed circle chooses the nearest image corner in
+        // local space as the rotation handle.
         if (o.r > Math.Min(f.Width, f.Height) / 2)
         {
           p = ToLocal(p);

@@ -116,7 +116,7 @@ namespace V.Core
 		[Browsable(true)]
 		[Category("Data")]
 		[MergableProperty(true)]
-		public double y0 { get { return -m_a.y / 100 - document.vbm_y; } set { if (y0 == value) return; OnPreChangeFrame(); if (Hold.holdGlobal.holding) Hold.holdGlobal.Put(new Restore_HandlePosition(this, 1)); Invalidate(); m_a.y = (-value + document.vbm_y) * 100; Invalidate(); OnPostChangeFrame(); } }
+		public double y0 { get { return -m_a.y / 100 - document.vbm_y; } set { if (y0 == value) return; OnPreChangeFrame(); if (Hold.holdGlobal.holding) Hold.holdGlobal.Put(new Restore_HandlePosition(this, 1)); Invalidate(); m_a.y = -(value + document.vbm_y) * 100; Invalidate(); OnPostChangeFrame(); } }
 		
 		[Translate("mlx1", "x1 [m]", "Data")]
 		[XmlIgnore]
@@ -130,7 +130,7 @@ namespace V.Core
 		[Browsable(true)]
 		[Category("Data")]
 		[MergableProperty(true)]
-		public double y1 { get { return -m_b.y / 100 - document.vbm_y; } set { if (y1 == value) return; OnPreChangeFrame(); if (Hold.holdGlobal.holding) Hold.holdGlobal.Put(new Restore_HandlePosition(this, 2)); Invalidate(); m_b.y = (-value + document.vbm_y) * 100; Invalidate(); OnPostChangeFrame(); } }
+		public double y1 { get { return -m_b.y / 100 - document.vbm_y; } set { if (y1 == value) return; OnPreChangeFrame(); if (Hold.holdGlobal.holding) Hold.holdGlobal.Put(new Restore_HandlePosition(this, 2)); Invalidate(); m_b.y = -(value + document.vbm_y) * 100; Invalidate(); OnPostChangeFrame(); } }
 		
 		[Translate("text", "text", "Data")]
 		[XmlIgnore]
