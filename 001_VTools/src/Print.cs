@@ -59,10 +59,10 @@ namespace V.Tools {
 						}
 						e.Graphics.Transform = transform;
 
-						// Derives the printed ratio from the x scale of the renderer transform.
-						// Example: an element of 0.1 gives 1000/14.4/0.1, about 694, printed as "1
-						// : 694".
-						scale = (int)Math.Round(1000.0/m_dpi/renderer.transform.Elements[0]);
+						// Derives the printed ratio from the x scale of the renderer transform, in
+						// hundredths of an inch per centimetre, as the document's printer scale does:
+						// an element of 0.1 gives 39.37/0.1, about 394, printed as "1 : 394".
+						scale = (int)Math.Round(39.37007874015748/renderer.transform.Elements[0]);
 					}
 
 					// The list starts one unit below the scene.
@@ -70,11 +70,15 @@ namespace V.Tools {
 					// Widened to the whole margin so the header and list, outside the scene
 					// rectangle, are not clipped away.
 					e.Graphics.Clip = new Region(e.MarginBounds);
-					e.Graphics.DrawString(String.Format(Language.languageGlobal.GetFormat("license", "{0} license: {1}"), Application.ProductName, VCLinfo.name), m_documentControl.Font, Brushes.Black, e.MarginBounds.Left, e.MarginBounds.Top);
+					// GDI+ places text in page units, here hundredths of an inch; libgdiplus places
+					// a printer's text in points whatever the page unit, so under Mono the text of a
+					// printed page is placed in points.
+					float textUnit = Type.GetType("Mono.Runtime") != null && !PrintController.IsPreview ? 0.72F : 1.0F;
+					e.Graphics.DrawString(String.Format(Language.languageGlobal.GetFormat("license", "{0} license: {1}"), Application.ProductName, VCLinfo.name), m_documentControl.Font, Brushes.Black, e.MarginBounds.Left*textUnit, e.MarginBounds.Top*textUnit);
 
 					using (StringFormat format = new StringFormat()) {
 						format.Alignment = StringAlignment.Far;
-						e.Graphics.DrawString(String.Format("1 : {0}", scale), m_documentControl.Font, Brushes.Black, rc.Right, height, format);
+						e.Graphics.DrawString(String.Format("1 : {0}", scale), m_documentControl.Font, Brushes.Black, rc.Right*textUnit, height*textUnit, format);
 					}
 					
 					// One line per vehicle, in the colour of that vehicle; cars also show the
@@ -85,7 +89,7 @@ namespace V.Tools {
 							text += "; " + (o as DrawCar).driverName;
 						}
 						using (Brush brush = new SolidBrush(o.color)) {
-							e.Graphics.DrawString(text, m_documentControl.Font, brush, rc.Left, height);
+							e.Graphics.DrawString(text, m_documentControl.Font, brush, rc.Left*textUnit, height*textUnit);
 						}
 						height += (int)(m_dpi*1.2F);
 					}
@@ -97,7 +101,7 @@ namespace V.Tools {
 							format.LineAlignment = StringAlignment.Center;
 							using (Font font = new Font(m_documentControl.Font.FontFamily, 48.0F, FontStyle.Bold)) {
 								using (Brush brush = new SolidBrush(Color.FromArgb(100, 255, 0, 0))) {
-									e.Graphics.DrawString("only for student purpose", font, brush, rc, format);
+									e.Graphics.DrawString("only for student purpose", font, brush, new RectangleF(rc.X*textUnit, rc.Y*textUnit, rc.Width*textUnit, rc.Height*textUnit), format);
 								}
 							}
 						}
