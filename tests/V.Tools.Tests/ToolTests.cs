@@ -385,6 +385,51 @@ namespace V.Tools.Tests
 			}
 		}
 
+		[Fact]
+		public void TechSupportLeavesAMessageToSupportInTheOutbox()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "vtools-mail"), current = Directory.GetCurrentDirectory();
+			Directory.CreateDirectory(dir);
+			Directory.SetCurrentDirectory(dir);
+			try
+			{
+				new TechSupport(m_dc).menuItem.PerformClick();
+				string message = File.ReadAllText(Assert.Single(Directory.GetFiles(Path.Combine(dir, "mail"))));
+				Assert.StartsWith("To: support@simulation.example\n", message);
+				Assert.Matches("\nSubject: .* - Technical Support\n", message);
+			}
+			finally
+			{
+				Directory.SetCurrentDirectory(current);
+				Directory.Delete(dir, true);
+			}
+		}
+
+		[Fact]
+		public void HomePageHandsTheAddressToExplorer()
+		{
+			// explorer, beside the program, hands the address on to xdg-open, here one that writes it down
+			string dir = Path.Combine(Path.GetTempPath(), "vtools-open"), current = Directory.GetCurrentDirectory(), path = Environment.GetEnvironmentVariable("PATH");
+			string opened = Path.Combine(dir, "opened");
+			Directory.CreateDirectory(dir);
+			File.WriteAllText(Path.Combine(dir, "xdg-open"), "#!/bin/sh\necho \"$1\" > " + opened + ".part && mv " + opened + ".part " + opened + "\n");
+			System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(dir, "xdg-open")).WaitForExit();
+			Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
+			Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+			try
+			{
+				new HomePage(m_dc).menuItem.PerformClick();
+				for (int i = 0; i < 100 && !File.Exists(opened); i++) System.Threading.Thread.Sleep(100);
+				Assert.Equal("http://www.simulation.example\n", File.ReadAllText(opened));
+			}
+			finally
+			{
+				Directory.SetCurrentDirectory(current);
+				Environment.SetEnvironmentVariable("PATH", path);
+				Directory.Delete(dir, true);
+			}
+		}
+
 		/// <summary>
 		/// Presses Animation as the toolbar does and runs check on the 3-D window's thread once
 		/// the window shows the scene; the window asks for the device settings on its first run.
