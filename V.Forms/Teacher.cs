@@ -18,8 +18,9 @@ namespace V.Forms
 	/// &lt;action time="420" type="MouseDown" target="documentControl" button="Left" clicks="1"
 	/// x="120" y="88" delta="0" ctrl="false" alt="false" shift="false" /&gt;
 	/// time is in milliseconds from the start of the recording, target the registered object the
-	/// action came from, path the child control under it (names, or #index where a control has no
-	/// name). Numbers are written in the invariant culture.
+	/// action came from, path the child control under it (name#index, the index among its parent's
+	/// controls, by which it is found again whatever the language names it). Numbers are written in
+	/// the invariant culture.
 	/// </summary>
 	public partial class Teacher
 	{
@@ -685,7 +686,8 @@ namespace V.Forms
 
 		/// <summary>
 		/// Name of the registered object that is sender or holds it; path leads from there to
-		/// sender by child names, or #index for a child without a name of its own.
+		/// sender by child steps name#index: the name only tells the reader which control it is,
+		/// the index finds it, since tools rename their buttons on a language change.
 		/// </summary>
 		private string Target(object sender, out string path)
 		{
@@ -699,9 +701,7 @@ namespace V.Forms
 				Control control = current as Control;
 				if (control == null || control.Parent == null)
 					return null;
-				string step = control.Name;
-				if (step == null || step.Length == 0 || step.StartsWith("#") || control.Parent.Controls[step] != control)
-					step = "#" + XmlConvert.ToString(control.Parent.Controls.GetChildIndex(control));
+				string step = control.Name + "#" + XmlConvert.ToString(control.Parent.Controls.GetChildIndex(control));
 				path = path.Length > 0 ? step + "/" + path : step;
 				current = control.Parent;
 			}
@@ -726,9 +726,9 @@ namespace V.Forms
 				Control control = current as Control;
 				if (control == null)
 					return null;
-				if (step.StartsWith("#"))
+				if (step.Contains("#"))
 				{
-					int child = XmlConvert.ToInt32(step.Substring(1));
+					int child = XmlConvert.ToInt32(step.Substring(step.LastIndexOf('#') + 1));
 					current = child < control.Controls.Count ? control.Controls[child] : null;
 				}
 				else

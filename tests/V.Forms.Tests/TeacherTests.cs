@@ -223,6 +223,26 @@ namespace V.Forms.Tests
 		}
 
 		[Fact]
+		public void ButtonRenamedAfterRecordingIsFoundByItsIndex()
+		{
+			Panel toolBar = new Panel();
+			toolBar.Name = "toolBar";
+			toolBar.Controls.Add(new V.Forms.Button());
+			V.Forms.Button point = new V.Forms.Button();
+			point.Name = "Create Point";
+			point.Click += delegate { log.Add("click"); };
+			toolBar.Controls.Add(point);
+			window.Controls.Add(toolBar);
+			window.Show();
+
+			string path = Record(delegate { point.PerformClick(); });
+			// A language change renames the tool buttons (Tool._PostChangeLanguage).
+			point.Name = "Punkt erstellen";
+			Play(path);
+			Assert.Equal(new string[] { "click" }, log);
+		}
+
+		[Fact]
 		public void CancelledStartPlaysNothing()
 		{
 			string path = Path.Combine(dir, "key.xml");
