@@ -347,7 +347,8 @@ namespace V.Tools.Tests
 			System.Diagnostics.Process pdftotext = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true });
 			string text = pdftotext.StandardOutput.ReadToEnd();
 			pdftotext.WaitForExit();
-			Assert.Equal(0, text.Count(c => c == '\f') - 1);
+			// one page: pdftotext ends each page with a form feed
+			Assert.Equal(1, text.Count(c => c == '\f'));
 			Assert.Contains("license: " + VCLinfo.name, text);
 			Assert.Contains("1 : " + scale, text);
 			Assert.Contains("1: north", text);
