@@ -397,10 +397,7 @@ namespace V.Tools {
 									using (Region clipReg = new Region(path)) {
 										clipReg.Intersect(clipOld);
 										m_gc.Clip = clipReg;
-										// DrawImage takes only three points for a parallelogram:
-										// upper left, upper right and lower left, so the fourth
-										// point is skipped.
-										m_gc.DrawImage(image, new PointF[] {plgpts[0], plgpts[1], plgpts[3]});
+										V.Renderer.GDIPlus.DrawParallelogram(m_gc, image, plgpts);
 										m_gc.Clip = clipOld;
 									}
 								}
@@ -410,7 +407,7 @@ namespace V.Tools {
 							}
 						}
 						else {
-							m_gc.DrawImage(image, new PointF[] {plgpts[0], plgpts[1], plgpts[3]});
+							V.Renderer.GDIPlus.DrawParallelogram(m_gc, image, plgpts);
 						}
 					}
 					catch {}

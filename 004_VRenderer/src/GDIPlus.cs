@@ -539,7 +539,7 @@ namespace V.Renderer
                                 // never draws outside the area already being painted.
                                 clipRegion.Intersect(oldclip);
                                 m_gc.Clip = clipRegion;
-                                DrawParallelogram(image, plgpts);
+                                DrawParallelogram(m_gc, image, plgpts);
                                 m_gc.Clip = oldclip;
                             }
                         }
@@ -553,7 +553,7 @@ namespace V.Renderer
                 }
                 else
                 {
-                    DrawParallelogram(image, plgpts);
+                    DrawParallelogram(m_gc, image, plgpts);
                 }
             }
             catch (Exception) { }
@@ -563,21 +563,22 @@ namespace V.Renderer
         /**
          * GDI+ takes three points for a parallelogram: upper left, upper right and lower left;
          * plgpts[2] follows from these and is not used. libgdiplus ignores the transform for
-         * an image drawn to three points, so they are mapped here and drawn untransformed.
+         * an image drawn to three points, so they are mapped here and drawn untransformed. The
+         * print renderer draws its images through this too.
          */
-        private void DrawParallelogram(Image image, PointF[] plgpts)
+        public static void DrawParallelogram(Graphics gc, Image image, PointF[] plgpts)
         {
             PointF[] pts = new PointF[]{ plgpts[0], plgpts[1], plgpts[3]};
-            Matrix transform = m_gc.Transform;
+            Matrix transform = gc.Transform;
             transform.TransformPoints(pts);
-            m_gc.ResetTransform();
+            gc.ResetTransform();
             try
             {
-                m_gc.DrawImage(image, pts);
+                gc.DrawImage(image, pts);
             }
             finally
             {
-                m_gc.Transform = transform;
+                gc.Transform = transform;
             }
         }
 
