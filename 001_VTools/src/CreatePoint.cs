@@ -149,6 +149,9 @@ namespace V.Tools {
 					}
 				}
 
+				m_pointFirstLast[0].X = e.X;
+				m_pointFirstLast[0].Y = e.Y;
+
 				return;
 			}
 
