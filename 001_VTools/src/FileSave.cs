@@ -86,15 +86,15 @@ namespace V.Tools {
 					saveFileDialog.Title=Language.languageGlobal.GetMenuItem("saveproject", "Save...");
 					saveFileDialog.Filter="xml files (*.xml)|*.xml";
 					saveFileDialog.InitialDirectory=Config.configGlobal.mySolutionsPath;
-					// Only a cancelled dialog returns false; the close handler keeps the window
-					// open on it.
+					// A cancelled dialog or an unsaved document returns false; the close handler
+					// keeps the window open on it.
 					if(saveFileDialog.ShowDialog()!=DialogResult.OK) return false;
-					// Names without a .xml extension are ignored without saving, and true is still
-					// returned.
+					// Names without a .xml extension are ignored without saving, and the saved flag
+					// is returned.
 					if(Path.GetExtension(saveFileDialog.FileName).ToLower()==".xml") SaveXML(document, saveFileDialog.FileName);
 				}
 			} catch(Exception e) {Console.Error.WriteLine(e);}
-			return true;
+			return document.saved;
 		}
 
 		// Control's virtuals
