@@ -432,6 +432,7 @@ namespace V.Tools
 						{
 							// Enter drops the current object, so the next character starts a new
 							// object on the line returned by textm_NewLine.
+							if(m != null) m.gj();
 							el = -1;
 							
 							V.Core.UndoRedo.vc22_a.a().p();
