@@ -6,6 +6,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Reflection;
+using vc22_w = V.Core.vc22_w;
 
 namespace V.Tools
 {
