@@ -329,9 +329,9 @@ namespace V.Tools
                                 if (ctrl == false)
                                     break;
 
-                                // Ctrl with ef() > -1 adds a new entry and then drags the handle
+                                // Ctrl with ef() < 0 adds a new entry and then drags the handle
                                 // of that entry.
-                                if (V.Core.vc22_w.i().ef() > -1)
+                                if (V.Core.vc22_w.i().ef() < 0)
                                 {
                                     V.Core.UndoRedo.vc22_a.a().p();
 
