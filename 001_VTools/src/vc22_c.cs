@@ -92,6 +92,8 @@ namespace V.Tools
             if (vc22_w.i() == null || vc22_w.l() == null)
 				return;
 
+			bool loaded = true;
+
             try
             {
                 if (!V.Forms.vc22_w.a().u() && !vc22_w.i().c8())
@@ -158,11 +160,12 @@ namespace V.Tools
                     vc22_n.wnd_CameraReset(1);
                     vc22_n.wnd_CameraReset(0);
                     // If the primary key fails, the project is cleared again and the alternate key
-                    // is tried; the result of that second attempt is not checked.
+                    // is tried; if that second attempt also fails, an error is shown afterwards.
                     if (Path.GetExtension(fileName).ToLower() == ".vcp" && vc22_c.a(fileName, false) == false)
                     {
                         vc22_w.i().c2();
-                        vc22_c.a(fileName, true);
+                        if (!vc22_c.a(fileName, true))
+                            loaded = false;
                     }
                     vc22_w.i().bi();
                     vc22_w.i().de();
@@ -188,7 +191,10 @@ namespace V.Tools
 				{
 					// A file whose version differs from the current one only gets a warning and is
 					// not added to the recent files.
-					if (vc22_w.i().a5() != vc22_w.i().al())
+					if (!loaded)
+						MessageBox.Show(vc22_b.a().a("cannotopenfile", "The file could not be opened."),
+							Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					else if (vc22_w.i().a5() != vc22_w.i().al())
 						MessageBox.Show(vc22_b.a().a("incompatiblefileversion", "incompatible file version - the results can be different"),
 							Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					else
