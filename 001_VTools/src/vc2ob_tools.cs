@@ -28,6 +28,7 @@ namespace V.Tools
 		internal static byte[] ProjectKey;
 		internal static byte[] ProjectIv;
 		internal static byte[] ProjectIvAlternate;
+		private static bool lastSaveSucceeded;
 
 		#region Constructor & Destructor
 
@@ -112,7 +113,7 @@ namespace V.Tools
 		/// <summary>
 		/// Writes the current project encrypted to the given file. Without a current project
 		/// nothing happens. Failures are logged and shown in a message box rather than thrown, so
-		/// callers cannot tell from this method whether the file was written.
+		/// callers learn only from lastSaveSucceeded whether the file was written.
 		/// </summary>
 		private static void SaveToFile(string filename) 
 		{
@@ -127,7 +128,7 @@ namespace V.Tools
 			{
 				SymmetricAlgorithm algorithm = SymmetricAlgorithm.Create();
 
-				FileStream fileStream = new FileStream(filename, FileMode.Create);
+				MemoryStream fileStream = new MemoryStream();
 				// The IV is picked by the project's a0() flag, so a file written here must be read
 				// back with the same key and the same choice of IV. The algorithm comes from
 				// SymmetricAlgorithm.Create(), so the reader has to use the same default
@@ -151,6 +152,8 @@ namespace V.Tools
 					// mid-block and cannot be decrypted.
 					cryptoStream.Flush();
 					cryptoStream.FlushFinalBlock();
+
+					File.WriteAllBytes(filename, fileStream.ToArray());
 				}
 				catch (Exception e) 
 				{ 
@@ -160,13 +163,13 @@ namespace V.Tools
 				}
 				finally 
 				{ 
-					// The crypto stream is closed before the file stream, so that its pending data
-					// reaches the file first.
+					// The crypto stream is closed before the buffer stream it writes to.
 					cryptoStream.Close(); fileStream.Close(); 
 				}
 
 				// This is reached only when the write succeeded. It passes the saved path to
 				// vc22_l.c().c.
+				lastSaveSucceeded = true;
 				V.Core.vc22_l.c().c(filename); 
 			}
 			catch (Exception e) 
@@ -180,9 +183,9 @@ namespace V.Tools
 		/// <summary>
 		/// Saves the current project. With directly false, the known file is overwritten when it
 		/// still exists; otherwise, or with directly true ("save as"), a dialog asks for the name.
-		/// It returns false only when there is no project or the dialog is cancelled. It returns
-		/// true on a successful save, on the blocked demo case, on a non-.vcp name and after a
-		/// reported error, so the close handler treats all of these as "may close".
+		/// It returns false when there is no project, the dialog is cancelled, the name is not a
+		/// .vcp name or the save failed. It returns true on a successful save and on the blocked
+		/// demo case, so the close handler treats these as "may close".
 		/// </summary>
 		public static bool Save(bool directly) 
 		{ 
@@ -193,6 +196,8 @@ namespace V.Tools
 
 			try 
 			{
+				lastSaveSucceeded = false;
+
 				// The same condition is checked twice. c4() runs once when the first check holds,
 				// and the save is blocked only if the condition still holds afterwards.
 				if (!V.Core.vc22_ab.e() && !V.Core.vc22_w.i().a1())
@@ -238,7 +243,7 @@ namespace V.Tools
 						return false; 
 					}
 					// The extension check ignores case, so ".VCP" passes. Any other extension is
-					// silently not saved, yet Save still returns true.
+					// not saved, and Save then returns false.
 					if (Path.GetExtension(dialog.FileName).ToLower() == ".vcp") 
 					{ 
 						SaveToFile(dialog.FileName); 
@@ -251,14 +256,14 @@ namespace V.Tools
 				MessageBox.Show(e.ToString(), Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 
-			return true; 
+			return lastSaveSucceeded; 
 		}
 
 		protected override void a(object sender, EventArgs args) { Save(false); }
 
 		/// <summary>
 		/// Asks whether to save when the main form closes, but only if c8() reports the project as
-		/// not saved. Cancel, or a cancelled save dialog, keeps the form open. No keeps the project
+		/// not saved. Cancel, or a save that is cancelled or fails, keeps the form open. No keeps the project
 		/// unsaved. Errors are only logged, and the form then closes.
 		/// </summary>
 		private void OnMainFormClosing(object sender, CancelEventArgs args) 
@@ -807,12 +812,14 @@ namespace V.Tools
 		{
 			try
 			{
-				// The name map is cleared, but the existing submenu entries are not removed. Each
-				// rebuild adds entries again, and the old entries no longer resolve to a file.
+				// The name map and the existing submenu entries are cleared before each rebuild
+				// adds the entries again.
 				this.menuItemNames.Clear();
 
 				foreach (V.Forms.vc22_o item in base.b)
 				{
+					item.MenuItems.Clear();
+
 					foreach (V.Core.vc22_f subitem in this.helpItems) 
 					{
 						V.Forms.vc22_o menuitem = new V.Forms.vc22_o();
