@@ -68,7 +68,7 @@ namespace SHDocVw
             {
                 // The count is taken before removal, so a value of 1 means the matched sink was
                 // the last one.
-                int count = this.m_DForwardEvents.Count;
+                int count = (this.m_DForwardEvents == null) ? 0 : this.m_DForwardEvents.Count;
                 for (int i = 0; i < count; i++)
                 {
                     DShellNameSpaceEvents_EventSink sink = (DShellNameSpaceEvents_EventSink) this.m_DForwardEvents[i];
@@ -131,7 +131,7 @@ namespace SHDocVw
             Monitor.Enter(this);
             try
             {
-                int count = this.m_DForwardEvents.Count;
+                int count = (this.m_DForwardEvents == null) ? 0 : this.m_DForwardEvents.Count;
                 for (int i = 0; i < count; i++)
                 {
                     DShellNameSpaceEvents_EventSink sink = (DShellNameSpaceEvents_EventSink) this.m_DForwardEvents[i];
@@ -182,7 +182,7 @@ namespace SHDocVw
             Monitor.Enter(this);
             try
             {
-                int count = this.m_DForwardEvents.Count;
+                int count = (this.m_DForwardEvents == null) ? 0 : this.m_DForwardEvents.Count;
                 for (int i = 0; i < count; i++)
                 {
                     DShellNameSpaceEvents_EventSink sink = (DShellNameSpaceEvents_EventSink) this.m_DForwardEvents[i];
@@ -233,7 +233,7 @@ namespace SHDocVw
             Monitor.Enter(this);
             try
             {
-                int count = this.m_DForwardEvents.Count;
+                int count = (this.m_DForwardEvents == null) ? 0 : this.m_DForwardEvents.Count;
                 for (int i = 0; i < count; i++)
                 {
                     DShellNameSpaceEvents_EventSink sink = (DShellNameSpaceEvents_EventSink) this.m_DForwardEvents[i];
