@@ -59,7 +59,11 @@ namespace SHDocVw
             Monitor.Enter(this);
             try
             {
-                // Called before any add, the sink list is still null and this line throws.
+                // Called before any add, the sink list is still null and there is nothing to remove.
+                if (this.m_DForwardEvents == null)
+                {
+                    return;
+                }
                 int count = this.m_DForwardEvents.Count;
                 for (int i = 0; i < count; i++)
                 {
@@ -113,6 +117,10 @@ namespace SHDocVw
             Monitor.Enter(this);
             try
             {
+                if (this.m_DForwardEvents == null)
+                {
+                    return;
+                }
                 int count = this.m_DForwardEvents.Count;
                 for (int i = 0; i < count; i++)
                 {
