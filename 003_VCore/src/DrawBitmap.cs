@@ -728,6 +728,7 @@ namespace V.Core
         }
         imgDst.UnlockBits(bdDst);
         imgSrc.UnlockBits(bdSrc);
+        imgSrc.Dispose();
         return imgDst;
       }
       catch (Exception e)
