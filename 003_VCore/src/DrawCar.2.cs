@@ -114,10 +114,14 @@ namespace V.Core {
                 CarSequence seq = sequence as CarSequence;
                 for (int i = 0; i < 2 * c_maxNumAxles; ++i) {
                     // A null or foreign sequence type gives a clone with zero steering and zero
-                    // braking. The timing settings are left to the field defaults and are not
-                    // copied.
+                    // braking. Its timing settings then keep the field defaults.
                     m_tirePhi[i] = seq == null ? 0.0 : seq.m_tirePhi[i];
                     m_tireBrake[i] = seq == null ? 0.0 : seq.m_tireBrake[i];
+                }
+                if (seq != null) {
+                    m_braking = seq.m_braking;
+                    m_brakeLag = seq.m_brakeLag;
+                    m_steeringTime = seq.m_steeringTime;
                 }
             }
             /// <summary>
