@@ -155,9 +155,14 @@ namespace V.Core
             if (Hold.holdGlobal.holding)
                 Hold.holdGlobal.Put(new Restore_Dispose(this));
 
+            Document oldDocument = document;
+
             document = null;
 
             OnPostDisposed();
+
+            if (oldDocument != null)
+                oldDocument.OnPostChange();
         }
 
         public virtual void Init(Document document)
