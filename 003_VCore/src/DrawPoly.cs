@@ -222,11 +222,11 @@ namespace V.Core
             Invalidate();
             m_points.Clear();
             // Consecutive duplicate vertices are dropped so that no segment has zero length, which
-            // would give a zero normal when the outline is offset. The first and last points are
-            // always kept.
+            // would give a zero normal when the outline is offset. The first point is always
+            // kept.
             if (points != null)
                 for (int i = 0; i < points.Length; i++)
-                    if (i == 0 || i == points.Length - 1 || !points[i].equals(points[i - 1]))
+                    if (i == 0 || !points[i].equals(points[i - 1]))
                         m_points.Add(new PolyPoint(points[i]));
             m_closed = closed;
             UpdateGeometry();
