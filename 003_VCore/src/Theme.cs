@@ -223,9 +223,9 @@ namespace V.Core
 			get{
 				double k = 0;
 				vc22_n.theme_GetInactiveBodyIntensity(out k);
-				// Stored as a fraction and shown as a whole percentage. The cast truncates toward
-				// zero, so 0.157 reads back as 15.
-				return (int)(k*100);
+				// Stored as a fraction and shown as a whole percentage. The value is rounded to the
+				// nearest whole number, so 0.157 reads back as 16.
+				return (int)Math.Round(k*100);
 			}
 			set
 			{
@@ -245,7 +245,7 @@ namespace V.Core
 			get{
 				double k = 0;
 				vc22_n.theme_GetInactiveContactIntensity(out k);
-				return (int)(k*100);
+				return (int)Math.Round(k*100);
 			}
 			set
 			{
@@ -264,7 +264,7 @@ namespace V.Core
 			get{
 				double k = 0;
 				vc22_n.theme_GetVisibleTrack(out k);
-				return (int)(k*100);
+				return (int)Math.Round(k*100);
 			}
 			set
 			{
