@@ -404,7 +404,7 @@ namespace V.Core
 				double num = phi % 6.283185307179586;
 				if (num < 0.0)
 				{
-					return num + Math.PI;
+					num += Math.PI * 2.0;
 				}
 				if (num > Math.PI)
 				{
@@ -437,7 +437,7 @@ namespace V.Core
 			public static double PhiTo0PI2(double phi)
 			{
 				// Example: 2 rad gives π - 2 ≈ 1.142.
-				double num = Math.Abs(phi % 6.283185307179586);
+				double num = Math.Abs(phi % 6.283185307179586) % Math.PI;
 				if (Math.Abs(num) > Math.PI / 2.0)
 				{
 					return Math.PI - Math.Abs(num);
@@ -486,7 +486,7 @@ namespace V.Core
 				{
 					for (int i = 0; i < src1.Length; i++)
 					{
-						dst[i] = src1[i] * t;
+						dst[i] = src1[i] * (1.0 - t);
 					}
 					return;
 				}
