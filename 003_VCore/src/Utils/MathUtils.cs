@@ -26,8 +26,8 @@ namespace V.Core.Utils
         }
         public static double NormalizeToHalfTurn(double angle)
         {
-            // The remainder keeps the sign of the input, so it lies between -2π and 2π.
-            double angleN = angle % (2 * Math.PI);
+            // The remainder keeps the sign of the input, so it lies between -π and π.
+            double angleN = angle % Math.PI;
             // The result lies between 0 and π, for example -π/2 gives π/2 and 3π/2 gives π/2.
             if (angleN < 0)
                 return angleN + Math.PI;
@@ -51,7 +51,7 @@ namespace V.Core.Utils
         {
             // Returns the angle to the nearest direction of the axis, between 0 and π/2, so 3π/4
             // gives π/4.
-            double angleN = angle % (2 * Math.PI);
+            double angleN = angle % Math.PI;
             if (Math.Abs(angleN) > Math.PI / 2)
                 return Math.PI - Math.Abs(angleN);
             else
