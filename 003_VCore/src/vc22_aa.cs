@@ -518,7 +518,7 @@ namespace V.Core
 							// leaves the plane unconfigured, and np keeps that value.
 							if ((np = vc22_n.bmpplane_AddPlane(xmlId, 0, 0, image.Width, image.Height, nq)) > -1)
 							{
-								vc22_n.bmpplane_SetOrientation(np, xmlOrientation, 0);
+								vc22_n.bmpplane_SetOrientation(np, Utils.vc22_h.b(xmlOrientation), 0);
 								vc22_n.bmpplane_SetParams(np, xmlX0, xmlY0, xmlX1, xmlY1, xmlX2, xmlY2, xmlScale);
 								vc22_n.bmpplane_SetOpacityParams(np, xmlOpacity, xmlColorFrom, xmlColorTo);
 							}
