@@ -351,7 +351,7 @@ namespace V.Core
                 if (descriptor != null)
                 {
                     if (descriptor.Name == "level") return (this.shapePath3d == null);
-                    if (descriptor.Name == "dynamicFriction" || descriptor.Name == "dynamicRestitution") return !this.contactManual;
+                    if (descriptor.Name == "dynamicFriction" || descriptor.Name == "dynamicRestitution") return this.contactManual;
                 }
             }
             catch (Exception e) { Console.Error.WriteLine(e); }
