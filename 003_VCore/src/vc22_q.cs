@@ -840,7 +840,7 @@ namespace V.Core
 		[Browsable(false), XmlAttribute("width")]
 		public double XMLwidth
 		{
-			get { return width; }
+			get { int a = 0; double width = 0.2, length1 = 0, length2 = 1; vc22_n.polym_GetParams(polyid, out a, out width, out length1, out length2); return width; }
 			set
 			{
 				int a = 0;
@@ -854,7 +854,7 @@ namespace V.Core
 		[Browsable(false), XmlAttribute("length1")]
 		public double XMLlength1
 		{
-			get { return length1; }
+			get { int a = 0; double width = 0.2, length1 = 0, length2 = 1; vc22_n.polym_GetParams(polyid, out a, out width, out length1, out length2); return length1; }
 			set
 			{
 				int a = 0;
@@ -868,7 +868,7 @@ namespace V.Core
 		[Browsable(false), XmlAttribute("length2")]
 		public double XMLlength2
 		{
-			get { return length2; }
+			get { int a = 0; double width = 0.2, length1 = 0, length2 = 1; vc22_n.polym_GetParams(polyid, out a, out width, out length1, out length2); return length2; }
 			set
 			{
 				int a = 0;
@@ -896,7 +896,7 @@ namespace V.Core
 		[Browsable(false), XmlAttribute("phi")]
 		public double XMLphi
 		{
-			get { return phi; }
+			get { int s = 0; double phi = 0, psi = 0, zref = 0; vc22_n.polym_GetSlopeParams(polyid, out s, out phi, out psi, out zref); return Utils.vc22_h.g(phi); }
 			set
 			{
 				int s = 0;
@@ -910,7 +910,7 @@ namespace V.Core
 		[Browsable(false), XmlAttribute("psi")]
 		public double XMLpsi
 		{
-			get { return psi; }
+			get { int s = 0; double phi = 0, psi = 0, zref = 0; vc22_n.polym_GetSlopeParams(polyid, out s, out phi, out psi, out zref); return Utils.vc22_h.g(psi); }
 			set
 			{
 				int s = 0;
@@ -946,7 +946,7 @@ namespace V.Core
 		[Browsable(false), XmlAttribute("friction")]
 		public double XMLfriction
 		{
-			get { return friction; }
+			get { int s = 0; double friction = 0.78; vc22_n.polym_GetFrictionParams(polyid, out s, out friction); return friction; }
 			set
 			{
 				int s = 0;
