@@ -1119,6 +1119,10 @@ namespace V.Core
 		public override void ac()													// restore seat belt leader
 		{
 			vc22_n.mbody_SetLeader(ma, savedLeaderId);
+			if (leader != null)
+			{
+				leader.p(new EventHandler(a));
+			}
 		}
 
 		[XmlAttribute("id")]
