@@ -797,6 +797,7 @@ EndFullscreenDeviceComboSearch: ;
 					if (this.Disposing) {
 						return;
 					}
+					throw;
 				}
 			} catch {
 				// If that failed, fall back to the reference rasterizer
@@ -813,6 +814,8 @@ EndFullscreenDeviceComboSearch: ;
 					HandleException(null, ApplicationMessage.WarnSwitchToRef);
 
 					InitializeEnvironment();
+				} else {
+					throw;
 				}
 			}
 		}
@@ -1488,11 +1491,20 @@ EndFullscreenDeviceComboSearch: ;
 
 				Bitmap img = new Bitmap(width, height, PixelFormat.Format24bppRgb);
 				BitmapData dat = img.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
-				Microsoft.DirectX.GraphicsStream gpsrc = texSave.LockRectangle(0, LockFlags.None);
+				int pitch;
+				Microsoft.DirectX.GraphicsStream gpsrc = texSave.LockRectangle(0, LockFlags.None, out pitch);
 
-				byte* dstImg = (byte*)dat.Scan0.ToPointer();
-				for (int i = width * height * 3; i > 0; i--) {
-					*dstImg++ = (byte)gpsrc.ReadByte();
+				byte* dstBase = (byte*)dat.Scan0.ToPointer();
+				for (int y = 0; y < height; y++) {
+					if (y > 0) {
+						for (int p = pitch - width * 3; p > 0; p--) {
+							gpsrc.ReadByte();
+						}
+					}
+					byte* dstImg = dstBase + y * dat.Stride;
+					for (int i = width * 3; i > 0; i--) {
+						*dstImg++ = (byte)gpsrc.ReadByte();
+					}
 				}
 
 				gpsrc.Close();
