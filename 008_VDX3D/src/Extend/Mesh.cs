@@ -249,9 +249,9 @@ namespace VDX3D.Extend {
 				// This is the scale per axis from the current extent to the target extent. For
 				// example, x spanning 1..3 with a length of 4 gives a scale of 2.
 				DX.Matrix scale = DX.Matrix.Scaling (
-					deformInfo.length / ( bounds.maxx - bounds.minx ),
-					deformInfo.width / ( bounds.maxy - bounds.miny ),
-					deformInfo.height / ( bounds.maxz - bounds.minz ) );
+					( bounds.maxx - bounds.minx ) != 0 ? deformInfo.length / ( bounds.maxx - bounds.minx ) : 1f,
+					( bounds.maxy - bounds.miny ) != 0 ? deformInfo.width / ( bounds.maxy - bounds.miny ) : 1f,
+					( bounds.maxz - bounds.minz ) != 0 ? deformInfo.height / ( bounds.maxz - bounds.minz ) : 1f );
 
 				// This places the scaled minimum at the target minimum. Continuing the example,
 				// minx 0 gives a translation of 0 - 1*2 = -2, so x=1 maps to 0 and x=3 maps to 4.
