@@ -125,6 +125,7 @@ namespace VDX3D.Extend
 					device.Transform.World	= Matrix.Scaling(viewingDistance, viewingDistance, viewingDistance) * Matrix.Translation(Client.camera.eyePt);
 
 					device.SetStreamSource(0, m_vertexBuffer, 0, VertexInformation.GetFormatSize(VertexFormats.Position | VertexFormats.Texture1));
+					device.VertexFormat		= VertexFormats.Position | VertexFormats.Texture1;
 
 					ShaderManager.Shader.SetShaderCommonConstants(materialSubset);
 
