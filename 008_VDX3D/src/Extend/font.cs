@@ -65,7 +65,7 @@ namespace VDX3D.Extend
 		public void DrawText(int x, int y, int color, String text)
 		{
 			if (m_drawingFont!=null)
-				m_drawingFont.DrawText(text, new Rectangle(x,y,0,0), DrawTextFormat.Left, color);
+				m_drawingFont.DrawText(text, new Rectangle(x,y,0,0), DrawTextFormat.Left | DrawTextFormat.NoClip, color);
 		}
 
 		public void EndText()
