@@ -170,7 +170,7 @@ namespace VDX3D
 			}
 
 			/// <summary>
-			/// Returns false when the subset, material or shader is missing. Otherwise it sets only
+			/// Returns false when the subset, material, shader or its mapped effect is missing. Otherwise it sets only
 			/// the parameters the current technique uses. Combined matrices multiply World * View *
 			/// Projection in that order, matching Direct3D row vectors.
 			/// </summary>
@@ -178,7 +178,9 @@ namespace VDX3D
 			{
 				if (materialSubset == null
 					|| materialSubset.material == null
-					|| materialSubset.material.shader == null) return false;
+					|| materialSubset.material.shader == null
+					|| materialSubset.material.shader.effectHandle == null
+					|| materialSubset.material.shader.m_parameterUsedMap.Count == 0) return false;
 
 				VDX3D.ShaderManager.Shader shader = materialSubset.material.shader;
 
