@@ -315,9 +315,14 @@ namespace V.Core
 				Core.UndoRedo.Hold.holdGlobal.Put( new Restore_Dispose( this ) );
 			}
 
+			Document oldDocument = document;
+
 			document = null;
 
 			OnPostDisposed();
+
+			if (oldDocument != null)
+				oldDocument.OnPostChange();
 		}
 
 		#endregion
