@@ -164,6 +164,7 @@ namespace VDX3D.Extend
                 // position but not its rotation.
                 device.Transform.World = Matrix.Scaling(dist, dist, dist) * Matrix.Translation(Client.camera.eyePt);
                 device.SetStreamSource(0, m_vertexBuffer, 0, VertexInformation.GetFormatSize(CustomVertex.PositionColoredTextured.Format));
+                device.VertexFormat = CustomVertex.PositionColoredTextured.Format;
                 device.SetTexture(0, (m_texture != null) ? m_texture.textureHandle : null);
                 ShaderManager.Shader.SetShaderCommonConstants(materialSubset);
                 for(Int32 i = 0; i < m_cloudCount; i++)

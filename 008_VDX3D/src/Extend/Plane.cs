@@ -112,6 +112,7 @@ namespace VDX3D.Extend
 						0);
 					
 					device.SetStreamSource ( 0, m_vertexBuffer, 0, VertexInformation.GetFormatSize (CustomVertex.PositionTextured.Format) );
+					device.VertexFormat = CustomVertex.PositionTextured.Format;
 				
 					ShaderManager.Shader.SetShaderCommonConstants ( materialSubset );
 
