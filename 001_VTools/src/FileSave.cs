@@ -57,19 +57,26 @@ namespace V.Tools {
 			try {
 				XmlSerializer serializer=new XmlSerializer(typeof(Document), Document.types);
 				// The file is opened before the path and saved flag change, so failing to open it
-				// leaves both untouched.
-				TextWriter writer=new StreamWriter(path, false, Encoding.UTF8);
+				// leaves both untouched. It is cut and written only once the whole document is
+				// serialized, so a failure leaves the file as it was.
+				FileStream file=new FileStream(path, FileMode.OpenOrCreate);
+				MemoryStream buffer=new MemoryStream();
+				TextWriter writer=new StreamWriter(buffer, Encoding.UTF8);
 				try {
 					// The path and saved flag are set before serializing, so the written document
 					// holds them; on a failure only the flag is rolled back.
 					document.path=path;
 					document.saved=true;
 					serializer.Serialize(writer, document);
+					writer.Flush();
+					file.SetLength(0);
+					buffer.WriteTo(file);
 				} catch(Exception e) {
 					document.saved=false;
 					throw e;
 				} finally {
 					writer.Close();
+					file.Close();
 				}
 			} catch(Exception e) {Console.Error.WriteLine(e);}
 			Cursor.Current=Cursors.Default;
