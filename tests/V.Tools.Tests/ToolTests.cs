@@ -265,6 +265,16 @@ namespace V.Tools.Tests
 			m_dc.renderer.transform.TransformPoints(origin);
 			Assert.Equal(0, origin[0].X, 1);
 			Assert.Equal(0, origin[0].Y, 1);
+
+			// the right button pans in Create Point too, from where it was pressed
+			before = m_dc.ToDocument(400, 300);
+			m_dc.Move(400, 300);
+			m_dc.Down(400, 300, MouseButtons.Right);
+			m_dc.Move(420, 330);
+			m_dc.Up(420, 330, MouseButtons.Right);
+			after = m_dc.ToDocument(420, 330);
+			Assert.Equal(before.X, after.X, 2);
+			Assert.Equal(before.Y, after.Y, 2);
 		}
 
 		[Fact]
@@ -399,6 +409,9 @@ namespace V.Tools.Tests
 				foreach (Point p in new[] { new Point(100, 100), new Point(300, 100), new Point(300, 250) }) m_dc.Click(p.X, p.Y);
 				m_dc.Click(300, 250, MouseButtons.Right);
 				vector2[] path0 = Objects<DrawPoly>()[0].GetPath(0);
+				// finished on its last point, the line's outline ends square, not through that point
+				PointF end = m_dc.ToDocument(300, 250);
+				Assert.DoesNotContain(path0, v => Math.Abs(v.x - end.X) < 0.01 && Math.Abs(v.y - end.Y) < 0.01);
 				m_dc.document.path = path;
 				Press(new FileSave(m_dc));
 				Assert.True(m_dc.document.saved);
