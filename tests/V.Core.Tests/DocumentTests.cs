@@ -15,7 +15,7 @@ namespace V.Core.Tests
 	/// </summary>
 	public class DocumentTests
 	{
-		private static readonly string s_vehicles = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "006_DradaTix", "data", "vehicles.xml");
+		private static readonly string s_vehicles = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "DradaTix", "data", "vehicles.xml");
 
 		private static Document NewDocument()
 		{

@@ -191,7 +191,7 @@ namespace V.Tools.Tests
 		protected DrawCar NewCar(double x, double y)
 		{
 			V.Core.DB db = new V.Core.DB();
-			db.ReadXml(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "006_DradaTix", "data", "vehicles.xml"));
+			db.ReadXml(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "DradaTix", "data", "vehicles.xml"));
 			return new DrawCar((V.Core.DB.vehiclesRow)db.vehicles.Rows[0], m_dc.document, x, y, Color.Red);
 		}
 
