@@ -129,9 +129,9 @@ namespace V.Core
 				}
 				m_menuItems.Clear();
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				Console.Error.WriteLine(ex2);
+				Console.Error.WriteLine(ex);
 			}
 			documentControl = null;
 			OnPostDisposed();
@@ -268,9 +268,9 @@ namespace V.Core
 					toolTip.SetToolTip(button, description);
 				}
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				Console.Error.WriteLine(ex2);
+				Console.Error.WriteLine(ex);
 			}
 		}
 
@@ -284,9 +284,9 @@ namespace V.Core
 			{
 				m_buttons.Remove(sender);
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				Console.Error.WriteLine(ex2);
+				Console.Error.WriteLine(ex);
 			}
 		}
 
@@ -300,9 +300,9 @@ namespace V.Core
 			{
 				m_menuItems.Remove(sender);
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				Console.Error.WriteLine(ex2);
+				Console.Error.WriteLine(ex);
 			}
 		}
 
@@ -327,7 +327,7 @@ namespace V.Core
 				{
 					// The main menu is looked up first, while the item is still attached to it, so
 					// the new entry can be added to the same menu afterwards.
-					System.Windows.Forms.MainMenu mainMenuV1 = item.GetMainMenu();
+					System.Windows.Forms.MainMenu mainMenu = item.GetMainMenu();
 					System.Windows.Forms.MenuItem menuItem = item;
 					// Goes backwards so the remaining indices stay valid if disposing a child
 					// removes it from the collection.
@@ -340,18 +340,18 @@ namespace V.Core
 					// that still has other entries or when the parent is no longer a MenuItem.
 					while (menuItem != null && menuItem.MenuItems.Count == 0)
 					{
-						System.Windows.Forms.MenuItem menuItem2 = menuItem;
+						System.Windows.Forms.MenuItem emptyMenuItem = menuItem;
 						menuItem = menuItem.Parent as System.Windows.Forms.MenuItem;
-						menuItem2.Dispose();
+						emptyMenuItem.Dispose();
 					}
 					// Reading this.menuItem creates a fresh entry with the current name, already
 					// wired and registered in m_menuItems.
-					MenuBuilder.Add(mainMenuV1, menuItemPath, this.menuItem);
+					MenuBuilder.Add(mainMenu, menuItemPath, this.menuItem);
 				}
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				Console.Error.WriteLine(ex2);
+				Console.Error.WriteLine(ex);
 			}
 		}
 	}
@@ -376,7 +376,7 @@ namespace V.Core
 			/// </summary>
 			public static double ToRad(double d)
 			{
-				return d * 3.141592653589793 / 180.0;
+				return d * Math.PI / 180.0;
 			}
 
 			/// <summary>
@@ -400,17 +400,17 @@ namespace V.Core
 			/// </summary>
 			public static double PhiTo0PI(double phi)
 			{
-				// C# % keeps the sign of phi, so num lies in (-2π, 2π) before the adjustment.
-				double num = phi % 6.283185307179586;
-				if (num < 0.0)
+				// C# % keeps the sign of phi, so angle lies in (-2π, 2π) before the adjustment.
+				double angle = phi % (Math.PI * 2.0);
+				if (angle < 0.0)
 				{
-					num += Math.PI * 2.0;
+					angle += Math.PI * 2.0;
 				}
-				if (num > Math.PI)
+				if (angle > Math.PI)
 				{
-					return num - Math.PI;
+					return angle - Math.PI;
 				}
-				return num;
+				return angle;
 			}
 
 			/// <summary>
@@ -419,16 +419,16 @@ namespace V.Core
 			public static double PhiToNegPI0PI(double phi)
 			{
 				// Example: 4 rad gives 4 - 2π ≈ -2.283.
-				double num = phi % 6.283185307179586;
-				if (num > Math.PI)
+				double angle = phi % (Math.PI * 2.0);
+				if (angle > Math.PI)
 				{
-					return num - Math.PI * 2.0;
+					return angle - Math.PI * 2.0;
 				}
-				if (num < -Math.PI)
+				if (angle < -Math.PI)
 				{
-					return num + Math.PI * 2.0;
+					return angle + Math.PI * 2.0;
 				}
-				return num;
+				return angle;
 			}
 
 			/// <summary>
@@ -437,12 +437,12 @@ namespace V.Core
 			public static double PhiTo0PI2(double phi)
 			{
 				// Example: 2 rad gives π - 2 ≈ 1.142.
-				double num = Math.Abs(phi % 6.283185307179586) % Math.PI;
-				if (Math.Abs(num) > Math.PI / 2.0)
+				double angle = Math.Abs(phi % (Math.PI * 2.0)) % Math.PI;
+				if (Math.Abs(angle) > Math.PI / 2.0)
 				{
-					return Math.PI - Math.Abs(num);
+					return Math.PI - Math.Abs(angle);
 				}
-				return Math.Abs(num);
+				return Math.Abs(angle);
 			}
 
 			/// <summary>
