@@ -2334,16 +2334,16 @@ namespace V.Core {
                     vector2 popr = null;
                     // Stops at numKeys - 1 because each pass also reads key k + 1.
                     for (int k = 0; k < document.numKeys - 1; ++k) {
-                        bool flag1 = ((CarKey)dynaKey(k)).traceFlag[i];
-                        bool flag2 = ((CarKey)dynaKey(k + 1)).traceFlag[i];
+                        bool traced = ((CarKey)dynaKey(k)).traceFlag[i];
+                        bool tracedNext = ((CarKey)dynaKey(k + 1)).traceFlag[i];
                         if (popr == null) {
-                            popr = flag1 ? ((CarKey)dynaKey(k)).trace[i] : null;
+                            popr = traced ? ((CarKey)dynaKey(k)).trace[i] : null;
                         }
                         else {
-                            if (flag1) {
+                            if (traced) {
                                 vector2 pr1 = ((CarKey)dynaKey(k)).trace[i];
                                 renderer.DrawLine(Theme.themeGlobal.tracePen, (float)popr.x, (float)popr.y, (float)pr1.x, (float)pr1.y);
-                                if (flag2) {
+                                if (tracedNext) {
                                     vector2 pr2 = ((CarKey)dynaKey(k + 1)).trace[i];
                                     renderer.DrawLine(Theme.themeGlobal.tracePen, (float)pr1.x, (float)pr1.y, (float)pr2.x, (float)pr2.y);
                                 }
