@@ -101,8 +101,8 @@ namespace V.Core
 		/// </summary>
 		public DrawDynaObject Collide (DrawDynaObject dynaObject)
 		{
-			if ((object)dynaObject == (object)first) return second;
-			if ((object)dynaObject == (object)second) return first;
+			if (dynaObject == first) return second;
+			if (dynaObject == second) return first;
 			
 			return null;
 		}

@@ -38,7 +38,7 @@ namespace V.Core
 			{
 				// Re-assigning the same document returns early, so the handlers are not attached
 				// twice.
-				if ( (object)m_document == (object)value )
+				if ( m_document == value )
 					return;
 				// unset binding
 				if ( m_document != null )
@@ -196,7 +196,7 @@ namespace V.Core
 					int nrDiagrams = 0;
 					foreach ( DrawDynaObject dynaObject in document.dynaObjects )
 					{
-						if ( (object)dynaObject == (object)m_activeObject )
+						if ( dynaObject == m_activeObject )
 							return nrDiagrams + m_activeDiagram;
 						nrDiagrams += DiagramCount(dynaObject);
 					}

@@ -332,7 +332,7 @@ namespace V.Core
 			}
 			set
 			{
-				if ( (object)m_collisionParams != (object)value )
+				if ( m_collisionParams != value )
 				{
 					OnPreChange();
 					Invalidate();

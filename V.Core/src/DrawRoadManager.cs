@@ -506,7 +506,7 @@ namespace V.Core {
 			{
 			    bool bContain = false;
 			    foreach (CrossPoint cp in handles) {
-					if (bContain |= (object) v2d == (object)cp.ip) break;
+					if (bContain |= v2d == cp.ip) break;
 			    }
 			    if (!bContain) 
 			    {
@@ -518,7 +518,7 @@ namespace V.Core {
 			        {
 				    	RectangleF frame = seg.frame;
 						if(frame.Width <= 20 && seg.frame.Height <= 20) continue;
-				    	if((object)seg.path[0] == (object)v2d) {
+				    	if(seg.path[0] == v2d) {
 				    		dir += (seg.path[1] - seg.path[0]).normalize();
 				    		if(direction < 2) {
 				    			intSegs[direction] = seg;
@@ -526,7 +526,7 @@ namespace V.Core {
 				    		}
 							++direction;
 				    	}
-				    	if((object)seg.path[seg.path.Length-1] == (object)v2d) {
+				    	if(seg.path[seg.path.Length-1] == v2d) {
 				    		dir += (seg.path[seg.path.Length-2] - seg.path[seg.path.Length-1]).normalize();
 				    		if(direction < 2) {
 				    			intSegs[direction] = seg;
