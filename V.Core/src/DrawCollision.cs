@@ -1798,8 +1798,8 @@ namespace V.Core
 		protected CollisionManager m_collisionManager = null;
 		protected CollisionState m_collisionState;
 		/// <summary>
-		/// This is the shared empty instance. Setters such as impulseOrigin change the params in
-		/// place, so a real instance should be assigned before editing.
+		/// CollisionParams.empty gives each collision its own new instance, which setters such as
+		/// impulseOrigin change in place.
 		/// </summary>
 		protected CollisionParams m_collisionParams = CollisionParams.empty;
 		protected DrawDynaObject m_first;
