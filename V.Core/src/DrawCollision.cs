@@ -152,11 +152,8 @@ namespace V.Core
 			m_first = null;
 			m_second = null;
 			OnPreDisposed();
-			Document oldDocument = document;
 			m_collisionManager = null;
 			OnPostDisposed();
-			if (oldDocument != null)
-				oldDocument.OnPostChange();
 		}
 		#endregion
 

@@ -18,12 +18,16 @@ namespace V.Core
         protected bool m_selected;
         protected bool m_uiActive;
 
+        // The document told by OnPreDisposed; Dispose clears document before OnPostDisposed, which
+        // tells this one that the change is over.
+        private Document m_disposedDocument;
+
         public event EventHandler PreDisposed;
         public void OnPreDisposed()
         {
             // The document is notified before the object's own handlers on Pre and after them on
             // Post, so object events nest inside the document's change bracket.
-            if (document != null)
+            if ((m_disposedDocument = document) != null)
                 document.OnPreChange();
 
             if (PreDisposed != null)
@@ -36,8 +40,8 @@ namespace V.Core
             if (PostDisposed != null)
                 PostDisposed(this, EventArgs.Empty);
 
-            if (document != null)
-                document.OnPostChange();
+            if (m_disposedDocument != null)
+                m_disposedDocument.OnPostChange();
         }
 
         public event EventHandler PreChange;
@@ -155,14 +159,9 @@ namespace V.Core
             if (Hold.holdGlobal.holding)
                 Hold.holdGlobal.Put(new Restore_Dispose(this));
 
-            Document oldDocument = document;
-
             document = null;
 
             OnPostDisposed();
-
-            if (oldDocument != null)
-                oldDocument.OnPostChange();
         }
 
         public virtual void Init(Document document)

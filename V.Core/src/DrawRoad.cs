@@ -315,14 +315,9 @@ namespace V.Core
 				Core.UndoRedo.Hold.holdGlobal.Put( new Restore_Dispose( this ) );
 			}
 
-			Document oldDocument = document;
-
 			document = null;
 
 			OnPostDisposed();
-
-			if (oldDocument != null)
-				oldDocument.OnPostChange();
 		}
 
 		#endregion
