@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Drawing;
 using System.IO;
 using System.Text;
@@ -175,6 +176,11 @@ namespace V.Core.Tests
 			DrawBitmap readBitmap = Assert.IsType<DrawBitmap>(read.drawObjects[0]);
 			Assert.Equal(image, readBitmap.fileName);
 			Assert.Equal(bitmap.frame, readBitmap.frame);
+
+			// copying the objects out leaves the document as it was
+			read.saved = true;
+			Assert.Equal(2, new ArrayList(read.drawObjects).Count);
+			Assert.True(read.saved);
 		}
 	}
 }

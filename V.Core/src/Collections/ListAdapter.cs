@@ -202,10 +202,8 @@ namespace V.Core.Collections
 
 		public void CopyTo(Array array, int index)
 		{
-			// CopyTo changes only the target array, yet raises the add events with that array.
-			OnPreAdded(new ListAdapterEventArgs(index, array));
+			// CopyTo changes only the target array, so it raises no events.
 			m_list.CopyTo(array, index);
-			OnPostAdded(new ListAdapterEventArgs(index, array));
 		}
 		#endregion
 	}

@@ -349,14 +349,11 @@ namespace V.Core.Collections
 		#endregion IEnumerable
 
 		/// <summary>
-		/// Copying out raises the insert events with the target array and start index, although the
-		/// wrapped list itself is not changed.
+		/// Copying out changes only the target array, so it raises no events.
 		/// </summary>
 		public void CopyTo( Array array, int index )
 		{
-			ItemInserting( new vc22_b( index, array ) );
 			list.CopyTo( array, index );
-			ItemInserted( new vc22_b( index, array ) );
 		}
 		#endregion List
 
