@@ -40,8 +40,8 @@ namespace V.Core.Utils
                             listBox.Items.Add(string.Empty);
                             // Unlike the towing editor, no vehicle is filtered out.
                             foreach (vc22_t t in ((vc22_s)context.Instance).document.dynaObjects)
-                                if (t is vc22_r)
-                                    listBox.Items.Add(String.Format("{0}: {1}", ((vc22_r)t).number, ((vc22_r)t).name));
+                                if (t is V.Core.vc22_r)
+                                    listBox.Items.Add(String.Format("{0}: {1}", ((V.Core.vc22_r)t).number, ((V.Core.vc22_r)t).name));
                         }
                         // Selection matches only when the value is the same "number: name" string.
                         listBox.SelectedItem = value;

@@ -42,7 +42,7 @@ namespace V.Core.Utils
                             listBox.Items.Add(string.Empty);
                             // Every vc22_r is listed, with no filter.
                             foreach (vc22_t t in ((vc22_h)context.Instance).document.dynaObjects)
-                                if (t is vc22_r)
+                                if (t is V.Core.vc22_r)
                                     listBox.Items.Add(String.Format("{0}: {1}", t.number, t.name));
                         }
                         // The value has to be the exact "number: name" text to come up selected.

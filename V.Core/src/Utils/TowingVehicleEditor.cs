@@ -38,15 +38,15 @@ namespace V.Core.Utils
                         listBox.Click += new EventHandler(OnListBoxClick);
                         // Without a vc22_r instance holding a document the list stays empty and
                         // the value comes back unchanged.
-                        if (context.Instance is vc22_r && ((vc22_r)context.Instance).document != null)
+                        if (context.Instance is V.Core.vc22_r && ((V.Core.vc22_r)context.Instance).document != null)
                         {
                             // The empty first entry lets the user clear the choice.
                             listBox.Items.Add(string.Empty);
                             // A vehicle is offered only if it is not the edited one, has no
                             // trailer yet and fails the b check against the edited one.
-                            foreach (vc22_t t in ((vc22_r)context.Instance).document.dynaObjects)
-                                if (t is vc22_r && (vc22_r)t != (vc22_r)context.Instance && ((vc22_r)t).trailer == null && !((vc22_r)t).b((vc22_r)context.Instance))
-                                    listBox.Items.Add(String.Format("{0}: {1}", ((vc22_r)t).number, ((vc22_r)t).name));
+                            foreach (vc22_t t in ((V.Core.vc22_r)context.Instance).document.dynaObjects)
+                                if (t is V.Core.vc22_r && (V.Core.vc22_r)t != (V.Core.vc22_r)context.Instance && ((V.Core.vc22_r)t).trailer == null && !((V.Core.vc22_r)t).b((V.Core.vc22_r)context.Instance))
+                                    listBox.Items.Add(String.Format("{0}: {1}", ((V.Core.vc22_r)t).number, ((V.Core.vc22_r)t).name));
                         }
                         // The value must equal one of the "number: name" strings for it to show as
                         // selected; otherwise nothing is selected.
